@@ -1,0 +1,9 @@
+namespace Common
+{
+    /// <summary>
+    /// Declares no members, so it holds no state or behaviour.
+    /// </summary>
+    public class ImageHelper
+    {
+    }
+}
