@@ -17,34 +17,35 @@ namespace Common
         public PointD() { }
         public PointD(PointF pf)
         {
-
+            X = pf.X;
+            Y = pf.Y;
         }
-        public PointD(double nx, double ny) { }
+        public PointD(double nx, double ny) { X = nx; Y = ny; }
 
-        public PointD(PointD p) { }
+        public PointD(PointD p) { X = p.X; Y = p.Y; }
 
         public static PointD operator +(PointD p1, PointD p2)
         {
-            return null;
+            return new PointD(p1.X + p2.X, p1.Y + p2.Y);
         }
-        public static PointD operator +(PointD p, double d) { return null; }
+        public static PointD operator +(PointD p, double d) { return new PointD(p.X + d, p.Y + d); }
 
-        public static PointD operator +(double d, PointD p) { return null; }
+        public static PointD operator +(double d, PointD p) { return new PointD(d + p.X, d + p.Y); }
 
-        public static PointD operator -(PointD p1, PointD p2) { return null; }
+        public static PointD operator -(PointD p1, PointD p2) { return new PointD(p1.X - p2.X, p1.Y - p2.Y); }
 
-        public static PointD operator -(PointD p, double d) { return null; }
-        public static PointD operator -(double d, PointD p) { return null; }
+        public static PointD operator -(PointD p, double d) { return new PointD(p.X - d, p.Y - d); }
+        public static PointD operator -(double d, PointD p) { return new PointD(d - p.X, d - p.Y); }
 
-        public static PointD operator *(PointD p1, PointD p2) { return null; }
-        public static PointD operator *(PointD p, double d) { return null; }
-        public static PointD operator *(double d, PointD p) { return null; }
+        public static PointD operator *(PointD p1, PointD p2) { return new PointD(p1.X * p2.X, p1.Y * p2.Y); }
+        public static PointD operator *(PointD p, double d) { return new PointD(p.X * d, p.Y * d); }
+        public static PointD operator *(double d, PointD p) { return new PointD(d * p.X, d * p.Y); }
 
 
-        public static PointD operator /(PointD p1, PointD p2) { return null; }
+        public static PointD operator /(PointD p1, PointD p2) { return new PointD(p1.X / p2.X, p1.Y / p2.Y); }
 
-        public static PointD operator /(PointD p, double d) { return null; }
-        public static PointD operator /(double d, PointD p) { return null; }
-        public override string ToString() { return null; }
+        public static PointD operator /(PointD p, double d) { return new PointD(p.X / d, p.Y / d); }
+        public static PointD operator /(double d, PointD p) { return new PointD(d / p.X, d / p.Y); }
+        public override string ToString() { return "{X=" + X + ",Y=" + Y + "}"; }
     }
 }

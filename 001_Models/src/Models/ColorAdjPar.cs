@@ -51,6 +51,19 @@ namespace Models
         public int HueDelta { get; set; } = 0;
         public int SaturationScaleUi { get; set; } = 0;
         /// <summary>
+        /// 人物变白强度，0 不变白
+        /// </summary>
+        public int Whites { get; set; } = 0;
+        public int brightnessAdj { get; set; } = 0;
+        public BlendOperation kali { get; set; } = BlendOperation.Screen;
+        public int comboSelectIndex { get; set; } = 0;
+        /// <summary>
+        /// 饱和度增量，0.3 为饱和度乘 1.3
+        /// </summary>
+        public double Hueration { get; set; } = 0;
+        public int kaliFixed { get; set; } = 0;
+        public bool isCompositeAdj { get; set; } = false;
+        /// <summary>
         /// This follows the contrast mapping but with slope 4 above zero (50 gives 3, -50 gives
         /// 0.5). The ends are clamped to 0.005 and 4.995.
         /// </summary>
@@ -100,6 +113,13 @@ namespace Models
             ContrastUi = 0;
             HueDelta = 0;
             SaturationScaleUi = 0;
+            Whites = 0;
+            brightnessAdj = 0;
+            kali = BlendOperation.Screen;
+            comboSelectIndex = 0;
+            Hueration = 0;
+            kaliFixed = 0;
+            isCompositeAdj = false;
         }
     }
 }

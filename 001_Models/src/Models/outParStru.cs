@@ -7,7 +7,7 @@ namespace Models
     /// serializable. Renaming or retyping a field changes which saved data can be read back.
     /// </summary>
     [Serializable]
-    public class outParStru
+    public partial class outParStru
     {
         /// <summary>
         /// Backing fields are hidden from the debugger so only the properties show. Each field
