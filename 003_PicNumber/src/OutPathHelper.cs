@@ -67,7 +67,20 @@ namespace PicNumber
         #region public string GetNewOutPath(string srcPath)
         public string GetNewOutPath(string srcPath)
         {
-            return null;          
+            // 0 源文件覆盖
+            if (_outMode == 0)
+            {
+                return srcPath;
+            }
+            string tName = srcPath.Substring(srcPath.LastIndexOfAny(new char[] { '/', '\\' }) + 1);
+            string tExt = tName.Contains(".") ? tName.Substring(tName.LastIndexOf('.')) : "";
+            if (_isNeedUpExt && !string.IsNullOrEmpty(_extName))
+            {
+                tExt = _extName;
+            }
+            // 1 输出到新路径，其它为输出到原始路径_重命名
+            string tPath = _outMode == 1 ? _outPath : GetPathByFullFileName(srcPath);
+            return tPath + _beforeName + GetMainFileName(srcPath) + _afterName + tExt;
         }
         #endregion
 
@@ -79,7 +92,9 @@ namespace PicNumber
         /// <returns></returns>
         public string GetMainFileName(string sName)
         {
-            return null;
+            string tName = sName.Substring(sName.LastIndexOfAny(new char[] { '/', '\\' }) + 1);
+            int tDot = tName.LastIndexOf('.');
+            return tDot < 0 ? tName : tName.Substring(0, tDot);
         }
         #endregion
 
@@ -91,7 +106,7 @@ namespace PicNumber
         /// <returns></returns>
         public string GetPathByFullFileName(string sName)
         {
-            return null;
+            return sName.Substring(0, sName.LastIndexOfAny(new char[] { '/', '\\' }) + 1);
         }
         #endregion
 
