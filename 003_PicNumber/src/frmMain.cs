@@ -26,6 +26,7 @@ namespace PicNumber
             this.Text = Titol;
             InitAuthNoDog();
             initUi(DefaultParPath);
+            isParActive = true;
             tabOutSet.TabPages.Remove(tabOutputLayout);
             // The wheel timer is a 300 ms one-shot delay that the wheel handler restarts on every
             // notch.
@@ -144,11 +145,11 @@ namespace PicNumber
                     }
                     if (fi.PropertyType == typeof(System.String))
                     {
-                        fi.SetValue(this, JsonHelper.ReplaceConvert(fi.GetValue(s).ToString()));
+                        SetCheckControlValue(fi.Name, JsonHelper.ReplaceConvert(fi.GetValue(s).ToString()));
                     }
                     else
                     {
-                        fi.SetValue(this, fi.GetValue(s));
+                        SetCheckControlValue(fi.Name, fi.GetValue(s));
                     }
                 }
                 LvFileName.View = View.Details;
@@ -281,6 +282,8 @@ namespace PicNumber
             }
             s.cmbOutputLayout = cmbOutputLayout.SelectedIndex;
 
+            s.rdoMode0Per = rdoMode0Per.Checked;
+            s.rdoMode1SideDis = rdoMode1SideDis.Checked;
             s.rdoOutPathSrcWrite = rdoOutPathSrcWrite.Checked;
             s.rdoOutPathNew = rdoOutPathNew.Checked;
             s.rdoOutPathSrcReName = rdoOutPathSrcReName.Checked;
@@ -394,16 +397,17 @@ namespace PicNumber
         private OutPathHelper CheckAndGetOutPar()
         {
             OutPathHelper par = new OutPathHelper();
+            OpSetData.OutPath2 = "";
             if (rdoOutPathSrcWrite.Checked)
             {
-                par.SaveMode = "源文件覆盖";
+                par.OutMode = 0;//源文件覆盖
             }
             else if (rdoOutPathNew.Checked)
             {
-                par.SaveMode = "输出到新路径";
+                par.OutMode = 1;//输出到新路径
                 par.OutPath = txtOutPath.Text;
-                par.txtBefore = txtNameBefore.Text;
-                par.txtAfter = txtNameAfter.Text;
+                par.BeforeName = txtNameBefore.Text;
+                par.AfterName = txtNameAfter.Text;
                 if (txtOutPath.Text == "")
                 {
                     ShowInfor("警告:输出路径不允许为空！");
@@ -450,9 +454,9 @@ namespace PicNumber
             }
             else if (rdoOutPathSrcReName.Checked)
             {
-                par.SaveMode = "输出到原始路径_重命名";
-                par.txtBefore = txtNameBefore.Text;
-                par.txtAfter = txtNameAfter.Text;
+                par.OutMode = 2;//输出到原始路径_重命名
+                par.BeforeName = txtNameBefore.Text;
+                par.AfterName = txtNameAfter.Text;
             }
 
             return par;
@@ -690,9 +694,9 @@ namespace PicNumber
                 string fileName = LvFileName.Items[i].Text;
                 string fileNamePre;
                 string fileNameNext;
-                // OpSetData.OutPath2 is only assigned when the new-path mode passes validation in
-                // CheckAndGetOutPar.
-                string outFilePath = OpSetData.OutPath2 + this.ParseNewname(fileName, tFilePar.txtBefore, tFilePar.txtAfter, out fileNamePre, out fileNameNext);
+                // OpSetData.OutPath2 holds the folder of the new-path mode and is empty in the other
+                // modes (CheckAndGetOutPar).
+                string outFilePath = OpSetData.OutPath2 + this.ParseNewname(fileName, tFilePar.BeforeName, tFilePar.AfterName, out fileNamePre, out fileNameNext);
                 // The count runs down: the first item shows the list size and the last shows 1.
                 this.Infor("单滚：正在处理第" + (LvFileName.Items.Count - itemIndex) + "项-" + fileName, Color.Black.ToArgb());
                 this.ShowInfor("正在处理第" + (LvFileName.Items.Count - itemIndex) + "项-" + fileName);
@@ -817,7 +821,7 @@ namespace PicNumber
                                         }
                                         // The processed source copy goes to a second path built
                                         // from the source name with the same prefix and suffix.
-                                        string path = Common.PubFuncUrl.GetCutPicAfterPath(fileName, tFilePar.txtBefore, tFilePar.txtAfter);
+                                        string path = Common.PubFuncUrl.GetCutPicAfterPath(fileName, tFilePar.BeforeName, tFilePar.AfterName);
                                         Common.PubFuncUrl.ResetFileProp(path);
                                         if (imgResize.MaxFileSize > Int32.MinValue)
                                         {
