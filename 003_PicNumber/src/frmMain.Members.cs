@@ -323,30 +323,30 @@ namespace PicNumber
         }
 
         /// <summary>
-        /// 按排版类型生成输出图片：0单张原样返回，其余按layOutView的张数铺在6寸相纸上
+        /// 按排版类型生成输出图片：0单张原样返回，其余按layOutView的相纸和张数排版
         /// </summary>
         private Image CreateLayoutImage(Image img, ImageResize imgResize, out Size resultSize)
         {
-            // 每种排版：相纸是否竖放，及各组（宽mm,高mm,张数）；1寸25×35，小2寸33×48，2寸35×49
+            // 每种排版：相纸宽高mm（5寸127×89，6寸152×102，8寸203×152），及各组（宽mm,高mm,张数）；1寸25×35，小2寸33×48，2寸35×49
             int tLayout = Math.Max(0, cmbOutputLayout.SelectedIndex);
             var tGroups = new List<(float W, float H, int Count)>();
-            bool tPortrait = false;
+            (float W, float H) tSheet = (127, 89);
             switch (tLayout)
             {
-                case 1: tPortrait = true; tGroups.Add((25, 35, 9)); break;
+                case 1: tSheet = (89, 127); tGroups.Add((25, 35, 9)); break;
                 case 2: tGroups.Add((25, 35, 8)); break;
-                case 3: tGroups.Add((25, 35, 10)); break;
-                case 4: tGroups.Add((33, 48, 8)); break;
-                case 5: tPortrait = true; tGroups.Add((35, 49, 4)); break;
-                case 6: tGroups.Add((25, 35, 4)); tGroups.Add((35, 49, 2)); break;
-                case 7: tGroups.Add((25, 35, 10)); tGroups.Add((35, 49, 6)); break;
+                case 3: tSheet = (152, 102); tGroups.Add((25, 35, 10)); break;
+                case 4: tSheet = (152, 102); tGroups.Add((33, 48, 8)); break;
+                case 5: tSheet = (89, 127); tGroups.Add((35, 49, 4)); break;
+                case 6: tSheet = (89, 127); tGroups.Add((35, 49, 2)); tGroups.Add((25, 35, 4)); break;
+                case 7: tSheet = (203, 152); tGroups.Add((35, 49, 6)); tGroups.Add((25, 35, 10)); break;
                 default:
                     resultSize = img.Size;
                     return img;
             }
             float tMmPx = imgResize.Dpi / 25.4f;
-            float tSheetW = (tPortrait ? 102 : 152) * tMmPx;
-            float tSheetH = (tPortrait ? 152 : 102) * tMmPx;
+            float tSheetW = tSheet.W * tMmPx;
+            float tSheetH = tSheet.H * tMmPx;
             float tGap = 2 * tMmPx;
             // 逐行排列，排不下时整体缩小
             var tCards = new List<RectangleF>();
@@ -377,9 +377,9 @@ namespace PicNumber
                 }
                 tScale *= 0.9f;
             }
-            Bitmap tSheet = new Bitmap((int)tSheetW, (int)tSheetH);
-            tSheet.SetResolution(imgResize.Dpi, imgResize.Dpi);
-            using (Graphics g = Graphics.FromImage(tSheet))
+            Bitmap tSheetBmp = new Bitmap((int)tSheetW, (int)tSheetH);
+            tSheetBmp.SetResolution(imgResize.Dpi, imgResize.Dpi);
+            using (Graphics g = Graphics.FromImage(tSheetBmp))
             {
                 g.Clear(Color.White);
                 g.InterpolationMode = InterpolationMode.HighQualityBicubic;
@@ -389,8 +389,8 @@ namespace PicNumber
                     g.DrawRectangle(Pens.LightGray, tCard.X, tCard.Y, tCard.Width, tCard.Height);
                 }
             }
-            resultSize = tSheet.Size;
-            return tSheet;
+            resultSize = tSheetBmp.Size;
+            return tSheetBmp;
         }
 
         /// <summary>

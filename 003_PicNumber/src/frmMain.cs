@@ -26,6 +26,7 @@ namespace PicNumber
             this.Text = Titol;
             InitAuthNoDog();
             initUi(DefaultParPath);
+            kaliBar_ValueChanged(null, EventArgs.Empty);
             isParActive = true;
             tabOutSet.TabPages.Remove(tabOutputLayout);
             // The wheel timer is a 300 ms one-shot delay that the wheel handler restarts on every
