@@ -165,7 +165,7 @@ namespace PicNumber
         /// </summary>
         private string FindDbDog()
         {
-            return mD8.FindDog();
+            return mD8.d8Find();
         }
         #endregion
 
