@@ -32,7 +32,7 @@ namespace OpenCvOp
     /// output methods work on those and on the face rects of the last load. Only the segmentation
     /// step takes a lock; the image fields are changed without one.
     /// </summary>
-    public class FaceDetect : IDisposable
+    public partial class FaceDetect : IDisposable
     {
         bool isInit = false;
         MediaPipeFaceMeshDetector faceMeshNet = new MediaPipeFaceMeshDetector();
@@ -108,10 +108,10 @@ namespace OpenCvOp
             {
 
                 // Relative paths resolve against the process's current directory.
-                dnnNet = CvDnn.ReadNet("models\\_101_99_float32.onnx");
+                dnnNet = CvDnn.ReadNet("models/_101_99_float32.onnx");
 
-                headTopNet = CvDnn.ReadNet("models\\head_top_105_8896.onnx");
-                  RepNet = CvDnn.ReadNet("models\\u2net_human_seg.onnx");
+                headTopNet = CvDnn.ReadNet("models/head_top_105_8896.onnx");
+                  RepNet = CvDnn.ReadNet("models/u2net_human_seg.onnx");
                 faceMeshNet.Initialize();
 
                 // If SelfiChange or Log throws, the catch resets the flag, so a later call loads
@@ -184,7 +184,7 @@ namespace OpenCvOp
                 pubSrcMat = src;
                 SetFaceCutRectRange(srcRect, src.Size(), dstControSize, scal);
 
-                var rst = srcMat.Resize(OpenCvSharp.Size.Zero, scal, scal, InterpolationFlags.Cubic);
+                var rst = srcMat.Resize(new OpenCvSharp.Size(), scal, scal, InterpolationFlags.Cubic);
                 return rst;
             }
 
@@ -204,8 +204,7 @@ namespace OpenCvOp
             GetFaceRect(ref faceRect);
             var smallMat = GetSmallRectImg(src: src, srcRect: faceRect, dstControSize: dstControSize, scal: out var SmallScal);
 
-            // GetFaceDnn rotates pubSmallMat, so it must be the crop of this image when that call
-            // starts.
+            // GetFaceDnn replaces pubSmallMat with the crop of the levelled image.
             pubSmallMat?.Dispose();
             pubSmallMat = smallMat;
 
@@ -309,20 +308,20 @@ namespace OpenCvOp
                         faceRect.Y + faceRect.Height / 2), sita + addAngle, 1);
                     // The canvas size is kept, so corners are clipped and uncovered areas get the
                     // default black constant border.
-                    Cv2.WarpAffine(pubSmallMat, dst, M, pubSmallMat.Size(),
+                    Cv2.WarpAffine(pubSrcMat, dst, M, pubSrcMat.Size(),
                         InterpolationFlags.Nearest);
                 }
 
             }
-            // dst stays empty when isRote is false or no tilt was reported; the unrotated crop is
+            // dst stays empty when isRote is false or no tilt was reported; the unrotated image is
             // used instead.
             if (dst.Empty())
             {
                 dst.Dispose();
-                dst = pubSmallMat;
-                // pubSmallMat is cleared before ReleaseImageMats runs below, so the unrotated
+                dst = pubSrcMat;
+                // pubSrcMat is cleared before ReleaseImageMats runs below, so the unrotated
                 // image just moved into dst is not disposed along with the other buffers.
-                pubSmallMat = null;
+                pubSrcMat = null;
             }
 
             // This disposes the previously loaded photo and cutMat. Afterwards pubSrcMat and
@@ -343,7 +342,7 @@ namespace OpenCvOp
             // class disposes it.
             rst.smallest = pubSmallMat;
 
-            rst.faceRect = faceRect;
+            rst.faceRect = Rect2Rectangle(faceRect);
             rst.faceWithHeadRect = faceRectWithHead;
 
             return rst;
@@ -462,7 +461,7 @@ namespace OpenCvOp
                             pixelFormat);
 
             // 3. 以Bitmap的像素内存创建Mat头（不拷贝数据）
-            Mat mat = new Mat(
+            Mat mat = Mat.FromPixelData(
                 bitmap.Height,
                 bitmap.Width,
                 GetMatType(pixelFormat), // 映射像素格式
@@ -581,7 +580,7 @@ namespace OpenCvOp
 
             rstForm.orgSrc = pubSrcMat;
             rstForm.smallest = pubSmallMat;
-            rstForm.faceRect = faceRect;
+            rstForm.faceRect = Rect2Rectangle(faceRect);
             rstForm.faceWithHeadRect = faceRectWithHead;
 
             //保持裁剪边界在内部 以便后续检查及设置为框内检查
@@ -589,7 +588,7 @@ namespace OpenCvOp
             cutMat?.Dispose();
             cutMat = srcMat;
             var cutRect = GetCutRectByOutPar(outPar, ref rstForm.seInfor);
-            var dstMat = ApplyOutPostProcess(srcMat, cutRect, outPar, isFast: false);
+            var dstMat = ApplyOutPostProcess(pubSrcMat, cutRect, outPar, isFast: false);
 
             srcMat?.Dispose();
 
@@ -974,7 +973,7 @@ namespace OpenCvOp
 
             if (IsTransparentBackground)
             {
-                maskback = new Mat(mask.Size(), MatType.CV_32F, 1.0 / 255.0);
+                maskback = new Mat(mask.Size(), MatType.CV_32F, new Scalar(1.0 / 255.0));
 
             }
             else
@@ -1695,29 +1694,26 @@ namespace OpenCvOp
             // 分割通道
             Mat[] channels = bgrImage.Split();
 
-            Mat shadowsMask = new Mat(new OpenCvSharp.Size(1, 1024), MatType.CV_64FC3, MakeScalar(1024, 0, 0));
-            Mat midtonesMask = new Mat(new OpenCvSharp.Size(1, 1024), MatType.CV_64FC3, MakeScalar(512, 512, 512));
-            Mat highlightsMask = new Mat(new OpenCvSharp.Size(1, 1024), MatType.CV_64FC3, MakeScalar(0, 0, 1024));
+            // 计算原始亮度
+            Mat grayOriginal = RGB2GRAY(bgrImage, gray => (int)(gray * 1024.0 / 255));
 
-            if (preserveLuminosity)
-            {
-                // 计算原始亮度
-                Mat grayOriginal = RGB2GRAY(bgrImage, gray => (int)(gray * 1024.0 / 255));
+            // 创建色调蒙版
+            Mat shadowsMask = ToneMask(grayOriginal, 0);
+            Mat midtonesMask = ToneMask(grayOriginal, 1);
+            Mat highlightsMask = ToneMask(grayOriginal, 2);
 
-                // 创建色调蒙版
-                shadowsMask = new Mat(new OpenCvSharp.Size(1, 1024), MatType.CV_64FC3, MakeScalar(0, 0, 1024));
-                midtonesMask = new Mat(new OpenCvSharp.Size(1, 1024), MatType.CV_64FC3, MakeScalar(512, 512, 512));
-                highlightsMask = new Mat(new OpenCvSharp.Size(1, 1024), MatType.CV_64FC3, MakeScalar(1024, 0, 0));
-            }
-
-            // 应用平衡调整
-            ApplyBalanceToChannel(ref channels[0], shadowsMask, shadows.HighlightsAdj, midtonesMask, shadows.MidtonesAdj, highlightsMask, shadows.ShadowsAdj);
-            ApplyBalanceToChannel(ref channels[1], shadowsMask, midtones.HighlightsAdj, midtonesMask, midtones.MidtonesAdj, highlightsMask, midtones.ShadowsAdj);
-            ApplyBalanceToChannel(ref channels[2], shadowsMask, highlights.HighlightsAdj, midtonesMask, highlights.MidtonesAdj, highlightsMask, highlights.ShadowsAdj);
+            // 应用平衡调整：每个色调的三项依次为青-红、洋红-绿、黄-蓝，分别作用于 R、G、B 通道
+            ApplyBalanceToChannel(ref channels[0], shadowsMask, shadows.HighlightsAdj, midtonesMask, midtones.HighlightsAdj, highlightsMask, highlights.HighlightsAdj);
+            ApplyBalanceToChannel(ref channels[1], shadowsMask, shadows.MidtonesAdj, midtonesMask, midtones.MidtonesAdj, highlightsMask, highlights.MidtonesAdj);
+            ApplyBalanceToChannel(ref channels[2], shadowsMask, shadows.ShadowsAdj, midtonesMask, midtones.ShadowsAdj, highlightsMask, highlights.ShadowsAdj);
 
             // 合并通道
             Mat result = new Mat();
             Cv2.Merge(channels, result);
+            if (preserveLuminosity)
+            {
+                KeepLuminosity(result, bgrImage);
+            }
             bgrImage.Dispose();
 
             return result;
@@ -1735,16 +1731,15 @@ namespace OpenCvOp
         {
             // 创建调整矩阵
 
-            Mat adjustment = new Mat(channel.Size(), channel.Type(), shadowsValue);
+            Mat adjustment = new Mat();
 
             // 根据色调区域应用对应强度
-            Cv2.BitwiseAnd(adjustment, shadowsMask, adjustment);
-            Cv2.Add(channel, adjustment, channel);
+            shadowsMask.ConvertTo(adjustment, MatType.CV_32F, shadowsValue);
+            Cv2.ScaleAdd(midtonesMask, midtonesValue, adjustment, adjustment);
+            Cv2.ScaleAdd(highlightsMask, highlightsValue, adjustment, adjustment);
+            Cv2.Add(channel, adjustment, channel, null, MatType.CV_8U);
 
-            Cv2.BitwiseAnd(adjustment, highlightsMask, adjustment);
-            Cv2.Add(channel, adjustment, channel);
-
-            Cv2.Multiply(adjustment, new Scalar(midtonesValue), adjustment);
+            adjustment.Dispose();
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -8,10 +8,10 @@ namespace OpenCvOp
     /// <summary>
     /// Owns the network, which Dispose releases.
     /// </summary>
-    public class MediaPipeFaceMeshDetector : IDisposable
+    public partial class MediaPipeFaceMeshDetector : IDisposable
     {
-        private readonly Net _net;
-        private readonly string[] _outNames;
+        private Net _net;
+        private string[] _outNames;
 
         public MediaPipeFaceMeshDetector(byte[] onnxModelPath)
         {
