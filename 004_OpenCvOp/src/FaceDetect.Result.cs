@@ -57,7 +57,6 @@ namespace OpenCvOp
             tRst.seInfor = tSeInfor;
             tRst.SrcImg = tDnnResult.handleBmp;
             tRst.SrcImgDpi = bmp.HorizontalResolution;
-            tRst.SrcImg.SetResolution(bmp.HorizontalResolution, bmp.VerticalResolution);
             tRst.Rect = new CutRect { X = tCutRect.X, Y = tCutRect.Y, W = tCutRect.Width, H = tCutRect.Height };
             tRst.Rect1 = Rect2Rectangle(tCutRect);
             tRst.CutBmp = tCutResult.handleBmp;

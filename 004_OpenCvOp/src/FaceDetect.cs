@@ -306,10 +306,10 @@ namespace OpenCvOp
                 {
                     var M = Cv2.GetRotationMatrix2D(new Point2f(faceRect.X + faceRect.Width / 2,
                         faceRect.Y + faceRect.Height / 2), sita + addAngle, 1);
-                    // The canvas size is kept, so corners are clipped and uncovered areas get the
-                    // default black constant border.
+                    // The canvas size is kept, so corners are clipped and uncovered areas repeat
+                    // the edge pixels.
                     Cv2.WarpAffine(pubSrcMat, dst, M, pubSrcMat.Size(),
-                        InterpolationFlags.Nearest);
+                        InterpolationFlags.Nearest, BorderTypes.Replicate);
                 }
 
             }
@@ -349,8 +349,8 @@ namespace OpenCvOp
         }
         /// <summary>
         /// The result is in degrees. The magnitude is atan of the absolute slope (0..90). The sign
-        /// is positive when p1 is strictly left of p2 and negative otherwise. Example: p1
-        /// (100,200), p2 (200,150) give 26.57; swapping them gives -26.57.
+        /// is negative when the line rises to the right and positive otherwise, in either order, so
+        /// it is the angle that levels the line. Example: (100,200) and (200,150) give -26.57.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public double GetXRadianByPd(PointD p1, PointD p2)
@@ -384,8 +384,8 @@ namespace OpenCvOp
             xRadian = (Radian * 180) / (Math.PI);//转换为角度
 
 
-            var isUpRightTolDown = (point.X - point2.X) * (point.Y - pdR.Y) < 0;
-            var isUpRightWithXLine = pdR.X == point.X ? 1 : -1;
+            var isUpRightTolDown = (point.X - point2.X) * (point.Y - point2.Y) < 0;
+            var isUpRightWithXLine = isUpRightTolDown ? -1 : 1;
             //根据左侧点确定角度的正负
 
             if (xRadian > -0.0001f && xRadian < 0.0001f)

@@ -45,9 +45,12 @@ namespace OpenCvOp
             var side2 = side;
 
 
-            // Scale is side/256. Its inverse, built next, takes points from the 256×256 frame back
-            // to source coordinates, and MapToImage depends on it.
-            var m2x3 = Cv2.GetRotationMatrix2D(new Point2f((float)cx, (float)cy), angle, (side2 / 256.0));
+            // Scale is 256/side and the centre moves to the middle of the 256×256 frame. Its inverse,
+            // built next, takes points from that frame back to source coordinates, and MapToImage
+            // depends on it.
+            var m2x3 = Cv2.GetRotationMatrix2D(new Point2f((float)cx, (float)cy), angle, (256.0 / side2));
+            m2x3.Set(0, 2, m2x3.At<double>(0, 2) + 128 - cx);
+            m2x3.Set(1, 2, m2x3.At<double>(1, 2) + 128 - cy);
             var inv = new Mat();
             Cv2.InvertAffineTransform(m2x3, inv);
 
