@@ -29,11 +29,10 @@ namespace OpenCvOp
         /// </summary>
         Rect faceShowImgRange;
         /// <summary>
-        /// 最近一次缩放显示的源图区域、控件尺寸及缩放比例
+        /// 最近一次缩放显示的源图区域及控件尺寸
         /// </summary>
         Rect faceCutRectRange;
         System.Drawing.Size faceCutShowSize;
-        float faceCutScal = 1;
         /// <summary>
         /// 最近一次裁剪框：3 正常，2 人头过大，1 已自动适应
         /// </summary>
@@ -48,7 +47,7 @@ namespace OpenCvOp
         /// <summary>
         /// 当前算法参数
         /// </summary>
-        public AlgPar NowPram { get; } = new AlgPar();
+        AlgPar NowPram { get; } = new AlgPar();
 
         /// <summary>
         /// 输出处理前通知当前算法参数，处理者的修改作用于本次处理
@@ -107,13 +106,12 @@ namespace OpenCvOp
 
         #region 人脸范围
         /// <summary>
-        /// 记录缩放显示的源图区域（限定在图像内）、控件尺寸及缩放比例
+        /// 记录缩放显示的源图区域（限定在图像内）及控件尺寸，mode0 按此尺寸换算显示坐标
         /// </summary>
         void SetFaceCutRectRange(Rect srcRect, OpenCvSharp.Size srcSize, System.Drawing.Size controlSize, float scal)
         {
             faceCutRectRange = ClampRectToBounds(srcRect, srcSize);
             faceCutShowSize = controlSize;
-            faceCutScal = scal;
         }
 
         /// <summary>

@@ -32,8 +32,13 @@ namespace OpenCvOp
             }
             else
             {
-                using (var tBmp24 = bmp.Clone(new Rectangle(0, 0, bmp.Width, bmp.Height), PixelFormat.Format24bppRgb))
+                // 检测用 24 位 BGR 图像
+                using (var tBmp24 = new Bitmap(bmp.Width, bmp.Height, PixelFormat.Format24bppRgb))
                 {
+                    using (var g = Graphics.FromImage(tBmp24))
+                    {
+                        g.DrawImage(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height));
+                    }
                     tDnnResult = GetFaceDnnBySysImage(tBmp24, previewSize, isCorrectionAngle, false, 0);
                 }
             }

@@ -56,29 +56,22 @@ namespace OpenCvOp
         }
 
         /// <summary>
-        /// 自动色阶：各通道裁去两端 value/10 % 的像素后拉伸到 0..255
+        /// 自动色阶：按灰度裁去两端各 value/10 % 的像素后，三个通道一起拉伸到 0..255（不偏色）
         /// </summary>
         static Mat AutoLevel(Mat src, int value)
         {
             var tClip = System.Math.Min(System.Math.Abs(value), 100) / 1000.0;
-            var tChannels = Cv2.Split(src);
-            foreach (var tCh in tChannels)
-            {
-                using var tHist = new Mat();
-                Cv2.CalcHist(new[] { tCh }, new[] { 0 }, null, tHist, 1, new[] { 256 }, new[] { new Rangef(0, 256) });
-                double tTotal = tCh.Total(), tSum = 0;
-                int tLow = 0, tHigh = 255;
-                for (int i = 0; i < 256; i++) { tSum += tHist.At<float>(i); if (tSum > tTotal * tClip) { tLow = i; break; } }
-                tSum = 0;
-                for (int i = 255; i >= 0; i--) { tSum += tHist.At<float>(i); if (tSum > tTotal * tClip) { tHigh = i; break; } }
-                if (tHigh > tLow)
-                {
-                    tCh.ConvertTo(tCh, MatType.CV_8U, 255.0 / (tHigh - tLow), -tLow * 255.0 / (tHigh - tLow));
-                }
-            }
+            using var tGray = new Mat();
+            using var tHist = new Mat();
+            Cv2.CvtColor(src, tGray, ColorConversionCodes.BGR2GRAY);
+            Cv2.CalcHist(new[] { tGray }, new[] { 0 }, null, tHist, 1, new[] { 256 }, new[] { new Rangef(0, 256) });
+            double tTotal = tGray.Total(), tSum = 0;
+            int tLow = 0, tHigh = 255;
+            for (int i = 0; i < 256; i++) { tSum += tHist.At<float>(i); if (tSum > tTotal * tClip) { tLow = i; break; } }
+            tSum = 0;
+            for (int i = 255; i >= 0; i--) { tSum += tHist.At<float>(i); if (tSum > tTotal * tClip) { tHigh = i; break; } }
             var tDst = new Mat();
-            Cv2.Merge(tChannels, tDst);
-            foreach (var tCh in tChannels) tCh.Dispose();
+            src.ConvertTo(tDst, MatType.CV_8U, tHigh > tLow ? 255.0 / (tHigh - tLow) : 1, tHigh > tLow ? -tLow * 255.0 / (tHigh - tLow) : 0);
             return tDst;
         }
     }

@@ -26,7 +26,7 @@ namespace OpenCvSharp.Extensions
                 case PixelFormat.Format8bppIndexed: tType = MatType.CV_8UC1; break;
                 default:
                     // 其它格式先转为 32 位
-                    tBmp = src.Clone(new Rectangle(0, 0, src.Width, src.Height), PixelFormat.Format32bppArgb);
+                    tBmp = new Bitmap(src);
                     tType = MatType.CV_8UC4;
                     break;
             }
