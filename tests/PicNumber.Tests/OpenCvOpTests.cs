@@ -59,7 +59,7 @@ namespace PicNumber.Tests
             using var detect = NewDetect();
             using var bmp = DrawFace().ToBitmap();
             var rst = detect.GetFaceDnnBySysImage(bmp, new Size(300, 400), false, false, 0);
-            // both eyes inside, the box within the head
+            // both eyes inside, the box around the head
             Assert.True(rst.faceRect.Contains(255, 310) && rst.faceRect.Contains(345, 310), rst.faceRect.ToString());
             Assert.True(Rectangle.FromLTRB(180, 180, 420, 500).Contains(rst.faceRect), rst.faceRect.ToString());
         }
