@@ -49,6 +49,7 @@ namespace PicNumber
             LvFileName.DragDrop += LvFileName_DragDrop;
             btnStop.Click += (s, e) => batchCancellation?.Cancel();
             btnClear.Click += btnClear_Click;
+            cmbOutputLayout.SelectedIndexChanged += (s, e) => layOutView1.LayoutType = cmbOutputLayout.SelectedIndex;
             foreach (kaliBarNew tBar in new[] { kaliBarBrightness, kaliBarContrast, kaliBarHueDelta, kaliBarSaturationScale, kaliBarCyanRed, kaliBarMagentaGreen, kaliBarYellowBlue })
             {
                 tBar.ValueChanged += kaliBar_ValueChanged;
@@ -325,7 +326,7 @@ namespace PicNumber
         /// <summary>
         /// 按排版类型生成输出图片：0单张原样返回，其余按layOutView的相纸和张数排版
         /// </summary>
-        private Image CreateLayoutImage(Image img, ImageResize imgResize, out Size resultSize)
+        private Bitmap CreateLayoutImage(Image img, ImageResize imgResize, out Size resultSize)
         {
             // 每种排版：相纸宽高mm（5寸127×89，6寸152×102，8寸203×152），及各组（宽mm,高mm,张数）；1寸25×35，小2寸33×48，2寸35×49
             int tLayout = Math.Max(0, cmbOutputLayout.SelectedIndex);
@@ -342,7 +343,7 @@ namespace PicNumber
                 case 7: tSheet = (203, 152); tGroups.Add((35, 49, 6)); tGroups.Add((25, 35, 10)); break;
                 default:
                     resultSize = img.Size;
-                    return img;
+                    return (Bitmap)img;
             }
             float tMmPx = imgResize.Dpi / 25.4f;
             float tSheetW = tSheet.W * tMmPx;
