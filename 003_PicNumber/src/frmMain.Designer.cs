@@ -195,6 +195,7 @@ namespace PicNumber
             // 
             // statusStrip1
             // 
+            this.statusStrip1.AutoSize = false;
             this.statusStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.tslbStuInfor});
             this.statusStrip1.Location = new System.Drawing.Point(0, 739);
