@@ -49,6 +49,7 @@ namespace PicNumber
             LvFileName.DragDrop += LvFileName_DragDrop;
             btnStop.Click += (s, e) => batchCancellation?.Cancel();
             btnClear.Click += btnClear_Click;
+            tsmiClearWrong.Click += (s, e) => { rtbLog.Clear(); wrongList.Clear(); };
             cmbOutputLayout.SelectedIndexChanged += (s, e) => layOutView1.LayoutType = cmbOutputLayout.SelectedIndex;
             foreach (kaliBarNew tBar in new[] { kaliBarBrightness, kaliBarContrast, kaliBarHueDelta, kaliBarSaturationScale, kaliBarCyanRed, kaliBarMagentaGreen, kaliBarYellowBlue })
             {
@@ -293,7 +294,6 @@ namespace PicNumber
         private Bitmap SetImgBg(Bitmap src, Size size, Color col, Func<Size, Size, Rectangle> fitRect)
         {
             Bitmap tBmp = new Bitmap(size.Width, size.Height);
-            tBmp.SetResolution(src.HorizontalResolution, src.VerticalResolution);
             using (Graphics g = Graphics.FromImage(tBmp))
             {
                 g.Clear(col);
@@ -317,9 +317,7 @@ namespace PicNumber
             using (Mat tBgr = tSrc.Channels() == 4 ? tSrc.CvtColor(ColorConversionCodes.BGRA2BGR) : tSrc.Clone())
             using (Mat tDst = detect.ReplaceBg(tBgr, imgResize.IsTransparent))
             {
-                Bitmap tBmp = FaceDetect.MatToBitmapDirect(tDst);
-                tBmp.SetResolution(img.HorizontalResolution, img.VerticalResolution);
-                return tBmp;
+                return FaceDetect.MatToBitmapDirect(tDst);
             }
         }
 
@@ -462,7 +460,6 @@ namespace PicNumber
             float tScale = Math.Max((float)tSize.Width / bmp.Width, (float)tSize.Height / bmp.Height);
             float tW = bmp.Width * tScale, tH = bmp.Height * tScale;
             Bitmap tBmp = new Bitmap(tSize.Width, tSize.Height);
-            tBmp.SetResolution(bmp.HorizontalResolution, bmp.VerticalResolution);
             using (Graphics g = Graphics.FromImage(tBmp))
             {
                 g.InterpolationMode = InterpolationMode.HighQualityBicubic;

@@ -27,6 +27,8 @@ namespace PicNumber
             InitAuthNoDog();
             initUi(DefaultParPath);
             kaliBar_ValueChanged(null, EventArgs.Empty);
+            lbCount.Text = "图片数: " + LvFileName.Items.Count;
+            btnClear.Enabled = (LvFileName.Items.Count > 0);
             isParActive = true;
             tabOutSet.TabPages.Remove(tabOutputLayout);
             // The wheel timer is a 300 ms one-shot delay that the wheel handler restarts on every

@@ -61,7 +61,8 @@ namespace OpenCvOp
             tRst.faceWithHeadRect = faceRectWithHead;
             tRst.seInfor = tSeInfor;
             tRst.SrcImg = tDnnResult.handleBmp;
-            tRst.SrcImgDpi = bmp.HorizontalResolution;
+            // 没有分辨率信息的图片按 96 dpi
+            tRst.SrcImgDpi = bmp.HorizontalResolution > 0 ? bmp.HorizontalResolution : 96;
             tRst.Rect = new CutRect { X = tCutRect.X, Y = tCutRect.Y, W = tCutRect.Width, H = tCutRect.Height };
             tRst.Rect1 = Rect2Rectangle(tCutRect);
             tRst.CutBmp = tCutResult.handleBmp;
