@@ -21,7 +21,7 @@ namespace PicNumber.Tests
         /// 600x800: light background, mid-grey head (centre 300,330) on shoulders, two dark eyes 90 px apart,
         /// the head turned by angle degrees (clockwise on screen)
         /// </summary>
-        static Mat DrawFace(double angle = 0)
+        internal static Mat DrawFace(double angle = 0)
         {
             var m = new Mat(800, 600, MatType.CV_8UC3, Scalar.All(230));
             Cv2.Ellipse(m, new OpenCvSharp.Point(300, 800), new OpenCvSharp.Size(260, 220), 0, 0, 360, Scalar.All(150), -1);
