@@ -55,6 +55,7 @@ namespace PicNumber
             {
                 tBar.ValueChanged += kaliBar_ValueChanged;
             }
+            tabSet.SelectedIndexChanged += tabSet_SelectedIndexChanged;
         }
         #endregion
 
@@ -421,16 +422,37 @@ namespace PicNumber
         }
         #endregion
 
+        #region 手动裁剪启动
+        /// <summary>
+        /// 切到裁剪页时，以检测后的图片开始手动裁剪
+        /// </summary>
+        private void tabSet_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            if (!IsManualActive || curCutResult == null)
+            {
+                return;
+            }
+            InitManualState(curCutResult.SrcImg);
+            // 检测后的图片经 BMP 编码，不带分辨率（libgdiplus 读作 0），按源图分辨率
+            manualSrc.SetResolution(curCutResult.SrcImgDpi, curCutResult.SrcImgDpi);
+            manualSrcSmall = ImgProcHelper.ResizeByMinSide(manualSrc, 1000);
+        }
+        #endregion
+
         #region 手动裁剪
         /// <summary>
-        /// 按手动旋转角度重新裁剪，结果显示在结果框
+        /// 按预览中的框和旋转角度从原图裁剪，结果显示在结果框
         /// </summary>
         private GetImgResult SetPicForManual(Size size)
         {
             outParStru tPar = new outParStru();
-            tPar.srcShowPicControlRect = new Rectangle(Point.Empty, size);
-            Rectangle tCut = detect.GetManualCutRect(tPar);
-            GetImgResult tRst = detect.GetImgByManualPar(manualSrc, tCut, manualAngle, tPar, false);
+            // 框（原图像素）在预览中相对预览中心的位置，即在按图中心旋转后的原图中相对图中心的位置
+            float tScal = (float)preSize.Width / manualSrc.Width;
+            float tW = manualFrameW, tH = manualFrameW * 0.70866144f;
+            RectangleF tCut = new RectangleF((manualCenter.X - pcbSrc.Width / 2f) / tScal + (manualSrc.Width - tW) / 2, (manualCenter.Y - pcbSrc.Height / 2f) / tScal + (manualSrc.Height - tH) / 2, tW, tH);
+            tPar.finalSize = new OpenCvSharp.Size((int)tW, (int)tH);
+            // 预览里正角为顺时针，OpenCV 正角为逆时针
+            GetImgResult tRst = detect.GetImgByManualPar(manualSrc, tCut, -manualAngle, tPar, false);
             if (tRst.handleBmp != null)
             {
                 curCutResult.CutBmp = tRst.handleBmp;

@@ -1280,7 +1280,7 @@ namespace PicNumber
             float dy = pt.Y - manualCenter.Y;
             float localX = dx * cos - dy * sin;
             float localY = dx * sin + dy * cos;
-            float frameW = Math.Min(manualFrameW, 100000f);
+            float frameW = Math.Min(manualFrameW, 100000f) * preSize.Width / manualSrc.Width;
             // The frame height is always the width × 0.70866144. For example, a frame 254 px wide
             // is 180 px tall. RenderManualPreview uses the same factor and must stay in step with
             // this.
@@ -1384,11 +1384,14 @@ namespace PicNumber
                 graphics.TranslateTransform(destPoint.X, destPoint.Y);
                 graphics.RotateTransform(manualAngle);
                 graphics.TranslateTransform(-destPoint.X, -destPoint.Y);
-                // The small copy is drawn at 1/7 scale, rotated about the preview centre. The
-                // yellow frame is drawn after ResetTransform, so it stays upright and centred.
-                graphics.DrawImage(manualSrcSmall, 0f, 0f, manualSrcSmall.Width * (1.0f / 7), manualSrcSmall.Height * (1.0f / 7));
+                // The small copy is drawn at the preview width, centred and rotated about the
+                // preview centre. The yellow frame is drawn after ResetTransform, so it stays
+                // upright at manualCenter; manualFrameW is in source pixels.
+                float srcW = (float)preSize.Width / manualSrcSmall.Width;
+                graphics.DrawImage(manualSrcSmall, destPoint.X - manualSrcSmall.Width * srcW / 2, destPoint.Y - manualSrcSmall.Height * srcW / 2, manualSrcSmall.Width * srcW, manualSrcSmall.Height * srcW);
                 graphics.ResetTransform();
-                RectangleF rect = new RectangleF(destPoint.X - 0.5f * manualFrameW, destPoint.Y - 0.5f * (manualFrameW * 0.70866144f), manualFrameW, manualFrameW * 0.70866144f);
+                float frameW = manualFrameW * preSize.Width / manualSrc.Width;
+                RectangleF rect = new RectangleF(manualCenter.X - 0.5f * frameW, manualCenter.Y - 0.5f * (frameW * 0.70866144f), frameW, frameW * 0.70866144f);
                 graphics.DrawRectangle(Pens.Yellow, rect.X, rect.Y, rect.Width, rect.Height);
             }
             // This full-quality result is redrawn on every preview refresh, including every drag
@@ -1404,22 +1407,21 @@ namespace PicNumber
                 return;
             }
             Bitmap bitmap = fast ? this.manualSrcSmall : manualSrc;
-            // manualSrcSmall is read here even when fast is false, so it must be non-null whenever
-            // manualSrc is. srcW maps the small copy onto the preview width.
-            float srcW = (float)preSize.Width / manualSrcSmall.Width;
-            SizeF sizeF = new SizeF(srcW * manualSrc.Width, srcW * manualSrc.Height);
-            PointF r = new PointF((ImgProcHelper.GetCcwRotatedSize(sizeF, manualAngle).Width / 2.0f) - manualCenter.X, (ImgProcHelper.GetCcwRotatedSize(sizeF, manualAngle).Height / 2.0f) - manualCenter.Y);
-            r = ImgProcHelper.transftPointByAnti_Clockwise(r, ImgProcHelper.GetCcwRotatedSize(sizeF, manualAngle), ImgProcHelper.GetRotatedPointByAngle(manualAngle));
-            PointF centerPoint = new PointF((bitmap.Width / 2.0f) - r.X, (bitmap.Height / 2.0f) - r.Y);
-            Bitmap resultBmp = new Bitmap(bitmap.Width, bitmap.Height);
+            // srcW maps the source onto the preview width. r is the frame centre's offset from
+            // the preview centre, turned back by manualAngle into source pixels.
+            float srcW = (float)preSize.Width / manualSrc.Width;
+            PointF r = new PointF((manualCenter.X - pcbSrc.Width / 2.0f) / srcW, (manualCenter.Y - pcbSrc.Height / 2.0f) / srcW);
+            r = ImgProcHelper.transftPointByAnti_Clockwise(r, SizeF.Empty, ImgProcHelper.GetRotatedPointByAngle(manualAngle));
+            PointF centerPoint = new PointF((manualSrc.Width / 2.0f) + r.X, (manualSrc.Height / 2.0f) + r.Y);
+            Bitmap resultBmp = new Bitmap(Math.Max(1, (int)manualFrameW), Math.Max(1, (int)(manualFrameW * 0.70866144f)));
             using (Graphics graphics = Graphics.FromImage(resultBmp))
             {
                 graphics.InterpolationMode = (fast ? InterpolationMode.NearestNeighbor : InterpolationMode.Bilinear);
                 graphics.PixelOffsetMode = (fast ? PixelOffsetMode.HighSpeed : PixelOffsetMode.HighQuality);
-                graphics.TranslateTransform(centerPoint.X, centerPoint.Y);
+                graphics.TranslateTransform(resultBmp.Width / 2.0f, resultBmp.Height / 2.0f);
                 graphics.RotateTransform(manualAngle);
                 graphics.TranslateTransform(-centerPoint.X, -centerPoint.Y);
-                graphics.DrawImage(bitmap, 0f, 0f);
+                graphics.DrawImage(bitmap, 0f, 0f, manualSrc.Width, manualSrc.Height);
 
                 // The red box uses the detected position with the Detect_UpWidth/Detect_UpHeight
                 // size, not Rect's own size.
@@ -1444,6 +1446,9 @@ namespace PicNumber
             }
             if (IsManualActive)
             {
+                // Mono sends the wheel to the focused control, and a PictureBox takes focus only
+                // when asked.
+                pcbSrc.Focus();
                 pcbSrc.Cursor = Cursors.Cross;
                 return;
             }
@@ -1551,7 +1556,7 @@ namespace PicNumber
             {
                 return;
             }
-            if (!(manualSrcSmall != null && curCutResult.PreviewRotateBmpSrcSize.Width > 0 && curCutResult.PreviewRotateBmpSrcSize.Height > 0))
+            if (manualSrcSmall != null && curCutResult.PreviewRotateBmpSrcSize.Width > 0 && curCutResult.PreviewRotateBmpSrcSize.Height > 0)
             {
                 if (manualCenter.IsEmpty)
                 {
@@ -1600,8 +1605,8 @@ namespace PicNumber
             }
             // Stopping first makes the timer fire only once per burst of wheel notches.
             manualWheelTimer.Stop();
-            // This is the opposite of the wheel handler's condition. The tick only rebuilds when
-            // both source copies exist and the stored preview size is positive.
+            // The same condition as the wheel handler's: the tick only rebuilds when both source
+            // copies exist and the stored preview size is positive.
             if (!(manualSrc == null || manualSrcSmall == null || curCutResult.PreviewRotateBmpSrcSize.Width <= 0 || curCutResult.PreviewRotateBmpSrcSize.Height <= 0))
             {
                 curCutResult = SetPicForManual(new Size(curCutResult.PreviewRotateBmpSrcSize.Width, curCutResult.PreviewRotateBmpSrcSize.Height));

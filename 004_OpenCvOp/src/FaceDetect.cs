@@ -795,7 +795,7 @@ namespace OpenCvOp
             int originalX = originalW * region.X / sourceW;
             int originalY = originalH * region.Y / sourceH;
 
-            var WndCutRect = CalCutRectByMode3(outPar, faceRectWithHead!.Value.Y);
+            var WndCutRect = cropRect;
             // The cut rect is moved by the region offset so it is relative to the region's
             // top-left; a cut at X 350 with region X 200 becomes 150.
             var cutRect = new Rect((int)WndCutRect.X - originalX, (int)WndCutRect.Y - originalY, (int)WndCutRect.Width, (int)WndCutRect.Height - 5);
