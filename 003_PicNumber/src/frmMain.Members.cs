@@ -69,6 +69,8 @@ namespace PicNumber
             try
             {
                 DetectAndPreview(LvFileName.SelectedItems[0].Text, new Size(pcbSrc.Width, pcbSrc.Height));
+                // 在裁剪页预览时，以新检测的图片开始手动裁剪
+                tabSet_SelectedIndexChanged(tabSet, EventArgs.Empty);
             }
             catch (Exception ex)
             {
