@@ -22,14 +22,14 @@ namespace PicNumber.Tests
     /// </summary>
     public class FrmMainTests
     {
-        private const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        internal const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-        private static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, All).GetValue(o);
+        internal static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, All).GetValue(o);
 
-        private static object Call(object o, string name, params object[] args) =>
+        internal static object Call(object o, string name, params object[] args) =>
             o.GetType().GetMethods(All).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
 
-        private static string TempDir()
+        internal static string TempDir()
         {
             string dir = Path.Combine(Path.GetTempPath(), "pn" + Guid.NewGuid().ToString("N").Substring(0, 8));
             Directory.CreateDirectory(dir);

@@ -9,6 +9,8 @@ using Models;
 
 using Xunit;
 
+using static PicNumber.Tests.FrmMainTests;
+
 namespace PicNumber.Tests
 {
     /// <summary>
@@ -16,19 +18,11 @@ namespace PicNumber.Tests
     /// </summary>
     public class ManualCropTests
     {
-        private const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-
-        private static object Get(object o, string name) => o.GetType().GetField(name, All).GetValue(o);
-
-        private static void Call(object o, string name, params object[] args) =>
-            o.GetType().GetMethods(All).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
-
         [Fact]
         public void ManualCrop_WheelPlacesAndZoomsLeftDragMovesRightDragTurnsResultShowsTheCut()
         {
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
-            string dir = Path.Combine(Path.GetTempPath(), "pn" + Guid.NewGuid().ToString("N").Substring(0, 8));
-            Directory.CreateDirectory(dir);
+            string dir = TempDir();
             string tif = Path.Combine(dir, "a.tif");
             // written by GDI+, which reads it in the program (a TIFF from Cv2.ImWrite was seen to end in a heap corruption here)
             using (var bmp = new Bitmap(600, 800))
@@ -45,39 +39,39 @@ namespace PicNumber.Tests
             {
                 f.GetType().GetField("DefaultParPath", All).SetValue(f, Path.Combine(dir, "p.json"));
                 f.Show();
-                var lv = (ListView)Get(f, "LvFileName");
+                var lv = Get<ListView>(f, "LvFileName");
                 lv.Items.Add(new ListViewItem(new[] { tif, "" })).Selected = true;
                 Call(f, "LvFileName_SelectedIndexChanged", lv, EventArgs.Empty);
-                var tabSet = (TabControl)Get(f, "tabSet");
-                tabSet.SelectedTab = (TabPage)Get(f, "tbpColor");
-                tabSet.SelectedTab = (TabPage)Get(f, "tbpSetCut");
-                var pcbSrc = (PictureBox)Get(f, "pcbSrc");
-                var src = (Bitmap)Get(f, "manualSrc");
-                float maxW = ((GetImgResult)Get(f, "curCutResult")).Rect.W;
+                var tabSet = Get<TabControl>(f, "tabSet");
+                tabSet.SelectedTab = Get<TabPage>(f, "tbpColor");
+                tabSet.SelectedTab = Get<TabPage>(f, "tbpSetCut");
+                var pcbSrc = Get<PictureBox>(f, "pcbSrc");
+                var src = Get<Bitmap>(f, "manualSrc");
+                float maxW = Get<GetImgResult>(f, "curCutResult").Rect.W;
 
                 // a notch back places the frame at the pointer and shrinks it; the tick cuts it
                 Call(f, "pcbSrc_ManualMouseWheel", pcbSrc, new MouseEventArgs(MouseButtons.None, 0, 140, 250, -120));
-                Assert.Equal(new PointF(140, 250), (PointF)Get(f, "manualCenter"));
-                Assert.Equal(maxW / 1.2f, (float)Get(f, "manualFrameW"), 1);
+                Assert.Equal(new PointF(140, 250), Get<PointF>(f, "manualCenter"));
+                Assert.Equal(maxW / 1.2f, Get<float>(f, "manualFrameW"), 1);
                 Call(f, "manualWheelTimer_Tick", f, EventArgs.Empty);
                 // a left drag moves it, a right drag from its right edge a quarter turn down turns the picture 30°
                 Call(f, "pcbSrc_ManualMouseDown", pcbSrc, new MouseEventArgs(MouseButtons.Left, 1, 140, 250, 0));
                 Call(f, "pcbSrc_ManualMouseMove", pcbSrc, new MouseEventArgs(MouseButtons.Left, 0, 150, 230, 0));
                 Call(f, "pcbSrc_ManualMouseUp", pcbSrc, new MouseEventArgs(MouseButtons.Left, 1, 150, 230, 0));
-                Assert.Equal(new PointF(150, 230), (PointF)Get(f, "manualCenter"));
+                Assert.Equal(new PointF(150, 230), Get<PointF>(f, "manualCenter"));
                 Call(f, "pcbSrc_ManualMouseDown", pcbSrc, new MouseEventArgs(MouseButtons.Right, 1, 190, 230, 0));
                 Call(f, "pcbSrc_ManualMouseMove", pcbSrc, new MouseEventArgs(MouseButtons.Right, 0, 185, 250, 0));
                 Call(f, "pcbSrc_ManualMouseUp", pcbSrc, new MouseEventArgs(MouseButtons.Right, 1, 185, 250, 0));
-                float a = (float)Get(f, "manualAngle");
+                float a = Get<float>(f, "manualAngle");
                 Assert.Equal(29.74, a, 1);
 
                 // both result boxes show the frame's size, centred on the source point under the frame centre
-                float k = (float)src.Width / ((System.Drawing.Size)Get(f, "preSize")).Width;
+                float k = (float)src.Width / Get<System.Drawing.Size>(f, "preSize").Width;
                 a *= (float)Math.PI / 180;
                 float dx = (150 - pcbSrc.Width / 2f) * k, dy = (230 - pcbSrc.Height / 2f) * k;
                 Color under = src.GetPixel((int)(src.Width / 2f + dx * Math.Cos(a) + dy * Math.Sin(a)), (int)(src.Height / 2f - dx * Math.Sin(a) + dy * Math.Cos(a)));
-                float w = (float)Get(f, "manualFrameW");
-                foreach (var cut in new[] { (Bitmap)((PictureBox)Get(f, "pcbResult")).Image, ((GetImgResult)Get(f, "curCutResult")).CutBmp })
+                float w = Get<float>(f, "manualFrameW");
+                foreach (var cut in new[] { (Bitmap)Get<PictureBox>(f, "pcbResult").Image, Get<GetImgResult>(f, "curCutResult").CutBmp })
                 {
                     Assert.Equal(new System.Drawing.Size((int)w, (int)(w * 0.70866144f)), cut.Size);
                     Assert.InRange(cut.GetPixel(cut.Width / 2, cut.Height / 2).G - under.G, -25, 25);
