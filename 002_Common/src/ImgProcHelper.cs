@@ -87,7 +87,6 @@ namespace Common
         {
             double tScale = (double)minSide / Math.Min(bmp.Width, bmp.Height);
             Bitmap tBmp = new Bitmap(Math.Max(1, (int)Math.Round(bmp.Width * tScale)), Math.Max(1, (int)Math.Round(bmp.Height * tScale)));
-            tBmp.SetResolution(bmp.HorizontalResolution, bmp.VerticalResolution);
             using (Graphics g = Graphics.FromImage(tBmp))
             {
                 g.InterpolationMode = InterpolationMode.HighQualityBicubic;

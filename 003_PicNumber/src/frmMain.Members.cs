@@ -435,8 +435,6 @@ namespace PicNumber
                 return;
             }
             InitManualState(curCutResult.SrcImg);
-            // 检测后的图片经 BMP 编码，不带分辨率（libgdiplus 读作 0），按源图分辨率
-            manualSrc.SetResolution(curCutResult.SrcImgDpi, curCutResult.SrcImgDpi);
             manualSrcSmall = ImgProcHelper.ResizeByMinSide(manualSrc, 1000);
         }
         #endregion
