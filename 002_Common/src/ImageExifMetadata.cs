@@ -23,7 +23,9 @@ namespace Common
         /// <param name="extLength">扩展名长度</param>
         /// <param name="dpi">保存的 DPI</param>
         /// <param name="copyExif">是否带上图片的 EXIF 信息</param>
-        public static void Save(Image img, string path, int dotIndex, int extLength, int dpi, bool copyExif)
+        /// <param name="codec">编码器，给出时按它保存（不看扩展名）</param>
+        /// <param name="encoderParams">编码参数，如 JPEG 质量</param>
+        public static void Save(Image img, string path, int dotIndex, int extLength, int dpi, bool copyExif, ImageCodecInfo codec = null, EncoderParameters encoderParams = null)
         {
             using (Bitmap tBmp = new Bitmap(img))
             {
@@ -46,10 +48,13 @@ namespace Common
                         }
                     }
                 }
-                ImageFormat tFormat = GetFormat(path);
+                ImageFormat tFormat = codec != null ? new ImageFormat(codec.FormatID) : GetFormat(path);
                 using (var ms = new MemoryStream())
                 {
-                    tBmp.Save(ms, tFormat);
+                    if (codec != null)
+                        tBmp.Save(ms, codec, encoderParams);
+                    else
+                        tBmp.Save(ms, tFormat);
                     // 有的 GDI+ 实现（如 libgdiplus）不把分辨率写进文件，这里直接写入文件头
                     File.WriteAllBytes(path, SetFileDpi(ms.ToArray(), tFormat, dpi));
                 }

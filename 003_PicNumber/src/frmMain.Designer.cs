@@ -619,8 +619,7 @@ namespace PicNumber
             this.cmbFileType.Items.AddRange(new object[] {
             "同源文件",
             "jpg",
-            "png",
-            "bmp"});
+            "png"});
             this.cmbFileType.Location = new System.Drawing.Point(76, 168);
             this.cmbFileType.Name = "cmbFileType";
             this.cmbFileType.Size = new System.Drawing.Size(120, 20);

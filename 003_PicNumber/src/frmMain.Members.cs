@@ -396,31 +396,24 @@ namespace PicNumber
         }
 
         /// <summary>
-        /// 压缩图片使保存后的文件不超过maxKB：按保存方式试存，超过时逐步缩小
+        /// 压缩图片使保存后的文件不超过maxKB：像素大小和DPI不变，以JPEG质量从高到低试存，
+        /// 合适的质量留在myEncoderParameters中供保存时使用；最低质量仍超过时返回null
         /// </summary>
         private Image CompressImg(Image img, int dpi, int maxKB)
         {
             string tTmp = Path.Combine(Path.GetTempPath(), "PicNumber_compress.jpg");
-            Image tImg = img;
-            for (int tTry = 0; tTry < 30; tTry++)
+            bool tIsOk = false;
+            for (long tQuality = 100; tQuality > 0 && !tIsOk; tQuality -= 5)
             {
-                ImageExifMetadata.Save(tImg, tTmp, tTmp.LastIndexOf('.'), 4, dpi, false);
-                long tLen = new FileInfo(tTmp).Length;
-                if (tLen <= (long)maxKB * 1024)
-                {
-                    break;
-                }
-                float tScale = Math.Max(0.5f, Math.Min(0.95f, (float)Math.Sqrt((double)maxKB * 1024 / tLen)));
-                Bitmap tSmall = new Bitmap(tImg, Math.Max(1, (int)(tImg.Width * tScale)), Math.Max(1, (int)(tImg.Height * tScale)));
-                tSmall.SetResolution(dpi, dpi);
-                if (tImg != img)
-                {
-                    tImg.Dispose();
-                }
-                tImg = tSmall;
+                this.DisposeEncoderSettings();
+                myEncoderParameter = new EncoderParameter(myEncoder, tQuality);
+                myEncoderParameters = new EncoderParameters(1);
+                myEncoderParameters.Param[0] = myEncoderParameter;
+                ImageExifMetadata.Save(img, tTmp, tTmp.LastIndexOf('.'), 4, dpi, false, myImageCodecInfo, myEncoderParameters);
+                tIsOk = new FileInfo(tTmp).Length <= (long)maxKB * 1024;
             }
             File.Delete(tTmp);
-            return tImg;
+            return tIsOk ? img : null;
         }
         #endregion
 

@@ -681,6 +681,9 @@ namespace PicNumber
                 this.FixWidth = (int)(((int)this.numCmW.Value / 10f) / 2.54f * dpi);
                 this.FixHeight = (int)(((int)this.numCmH.Value / 10f) / 2.54f * dpi);
             }
+            // 输出类型：第0项与源文件相同；有大小限制时只有JPEG可调质量，一律存为jpg
+            lastFileExtName = imgResize.MaxFileSize > Int32.MinValue ? "jpg" : (cmbFileType.SelectedIndex > 0 ? cmbFileType.Text : "");
+            bool tIsNewType = this.UpImgCodeInforByExtName(lastFileExtName);
             this.ShowInfor("准备批处理");
             int i = 0;
             // Every path that skips an image must increment i before continue, or the loop never
@@ -700,6 +703,10 @@ namespace PicNumber
                 // OpSetData.OutPath2 holds the folder of the new-path mode and is empty in the other
                 // modes (CheckAndGetOutPar).
                 string outFilePath = OpSetData.OutPath2 + this.ParseNewname(fileName, tFilePar.BeforeName, tFilePar.AfterName, out fileNamePre, out fileNameNext);
+                if (tIsNewType)
+                {
+                    outFilePath = Path.ChangeExtension(outFilePath, lastFileExtName);
+                }
                 // The count runs down: the first item shows the list size and the last shows 1.
                 this.Infor("单滚：正在处理第" + (LvFileName.Items.Count - itemIndex) + "项-" + fileName, Color.Black.ToArgb());
                 this.ShowInfor("正在处理第" + (LvFileName.Items.Count - itemIndex) + "项-" + fileName);
@@ -801,7 +808,7 @@ namespace PicNumber
                                 bool copyExif = imgResize.MaxFileSize <= Int32.MinValue;
                                 if (tSaveImage != null)
                                 {
-                                    ImageExifMetadata.Save(tSaveImage, savePath, dotIndex, savePath.Length - dotIndex, imgResize.Dpi, copyExif);
+                                    ImageExifMetadata.Save(tSaveImage, savePath, dotIndex, savePath.Length - dotIndex, imgResize.Dpi, copyExif, tIsNewType ? myImageCodecInfo : null, myEncoderParameters);
                                     // PNG output is also written again through GDI+ after
                                     // ImageExifMetadata.Save.
                                     if (savePath.ToLowerInvariant().EndsWith(".png"))
@@ -825,6 +832,10 @@ namespace PicNumber
                                         // The processed source copy goes to a second path built
                                         // from the source name with the same prefix and suffix.
                                         string path = Common.PubFuncUrl.GetCutPicAfterPath(fileName, tFilePar.BeforeName, tFilePar.AfterName);
+                                        if (tIsNewType)
+                                        {
+                                            path = Path.ChangeExtension(path, lastFileExtName);
+                                        }
                                         Common.PubFuncUrl.ResetFileProp(path);
                                         if (imgResize.MaxFileSize > Int32.MinValue)
                                         {
@@ -832,7 +843,7 @@ namespace PicNumber
                                         }
                                         if (dstImgProcessed != null)
                                         {
-                                            ImageExifMetadata.Save(dstImgProcessed, path, dotIndex, savePath.Length - dotIndex, imgResize.Dpi, copyExif);
+                                            ImageExifMetadata.Save(dstImgProcessed, path, dotIndex, savePath.Length - dotIndex, imgResize.Dpi, copyExif, tIsNewType ? myImageCodecInfo : null, myEncoderParameters);
                                             if (path.ToLowerInvariant().EndsWith(".png"))
                                             {
                                                 dstImgProcessed.Save(path, ImageFormat.Png);

@@ -1753,10 +1753,9 @@ namespace OpenCvOp
 
             // 执行亮度和对比度调整
             Mat dst = new Mat();
-            // ConvertScaleAbs takes the absolute value before saturating to 0..255. With alpha 1
-            // and beta -40, a pixel of 30 becomes 10 and a pixel of 0 becomes 40, while 200
-            // becomes 160.
-            Cv2.ConvertScaleAbs(src, dst, alpha, beta);
+            // Saturates to 0..255 without taking the absolute value: with alpha 1 and beta -40, a
+            // pixel of 30 becomes 0, 0 stays 0 and 200 becomes 160.
+            src.ConvertTo(dst, -1, alpha, beta);
 
             return dst;
         }

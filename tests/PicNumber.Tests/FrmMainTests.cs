@@ -153,7 +153,8 @@ namespace PicNumber.Tests
                 Get<RadioButton>(f, "rdoOutPathNew").Checked = true;
                 Get<TextBox>(f, "txtOutPath").Text = outDir;
                 Get<TextBox>(f, "txtNameBefore").Text = "P";
-                List(f, WritePhoto(dir, "a.jpg"), Path.Combine(dir, "missing.jpg"), WritePhoto(dir, "b.jpg", 10));
+                Get<ComboBox>(f, "cmbFileType").SelectedIndex = 1; // jpg
+                List(f, WritePhoto(dir, "a.jpg"), Path.Combine(dir, "missing.jpg"), WritePhoto(dir, "b.tif", 10));
                 RunBatch(f);
 
                 foreach (string name in new[] { "Pa.jpg", "Pb.jpg" })
@@ -192,20 +193,31 @@ namespace PicNumber.Tests
         }
 
         [Fact]
-        public void Compression_BringsTheSavedFileUnderTheLimit()
+        public void Compression_SavesJpgUnderTheLimitKeepingTheSheetsPixelsAndDpi()
         {
             string dir = TempDir();
             using (var f = NewForm(Path.Combine(dir, "p.json")))
-            using (Mat noise = new Mat(1200, 900, MatType.CV_8UC3))
             {
-                Cv2.Randu(noise, Scalar.All(0), Scalar.All(255));
-                using (var big = OpenCvOp.FaceDetect.MatToBitmapDirect(noise))
+                Get<RadioButton>(f, "rdoOutPathSrcReName").Checked = true;
+                Get<TextBox>(f, "txtNameBefore").Text = "R";
+                Get<ComboBox>(f, "cmbOutputLayout").SelectedIndex = 2;
+                Get<ComboBox>(f, "cmbCompression").SelectedIndex = 3; // 50KB
+                string src = WritePhoto(dir, "c.tif");
+                List(f, src);
+                RunBatch(f);
+
+                // Only JPEG has a quality to lower, so the .tif source gives .jpg files.
+                foreach (string path in new[] { Path.Combine(dir, "Rc.jpg"), Path.Combine(dir, "Rc_cut.jpg") })
                 {
-                    var small = (Image)Call(f, "CompressImg", big, 300, 50);
-                    string path = Path.Combine(dir, "c.jpg");
-                    ImageExifMetadata.Save(small, path, path.Length - 4, 4, 300, false);
                     Assert.InRange(new FileInfo(path).Length, 1, 50 * 1024);
+                    using (var img = Image.FromFile(path))
+                    {
+                        Assert.Equal(System.Drawing.Imaging.ImageFormat.Jpeg, img.RawFormat);
+                        Assert.Equal(new Size(1500, 1051), img.Size);
+                        Assert.Equal(300f, img.HorizontalResolution, 0);
+                    }
                 }
+                Assert.Equal(new[] { "Rc.jpg", "Rc_cut.jpg", "c.tif" }, Directory.GetFiles(dir, "*c*").Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
             }
         }
 

@@ -107,6 +107,9 @@ namespace PicNumber.Tests
             using var src = new Mat(40, 40, MatType.CV_8UC3, new Scalar(60, 120, 180)); // orange-ish BGR
             using var bright = FaceDetect.AdjustBrightnessContrast(src, 1, 40);
             Assert.Equal(new Vec3b(100, 160, 220), bright.At<Vec3b>(5, 5));
+            using var black = new Mat(4, 4, MatType.CV_8UC3, Scalar.All(0));
+            using var darker = FaceDetect.AdjustBrightnessContrast(black, 1, -40);
+            Assert.Equal(new Vec3b(0, 0, 0), darker.At<Vec3b>(1, 1));
 
             using var hue = FaceDetect.AdjustHueSaturation2(src, 120, 1.0);
             var h = hue.At<Vec3b>(5, 5); // a 120° turn moves red towards green
