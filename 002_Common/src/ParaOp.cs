@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.IO;
+using System.Linq;
 
 namespace Common
 {
@@ -29,6 +30,9 @@ namespace Common
             var lines = File.ReadAllLines(path);
             if (lines == null || lines.Length <= 0)
                 return outpars;
+            // A file with fewer lines (an older version or a partial write) reads the missing
+            // lines as blank ones.
+            lines = lines.Concat(Enumerable.Repeat("", 9 - Math.Min(9, lines.Length))).ToArray();
 
             if (string.IsNullOrEmpty(lines[0].Trim()) == false)
             {
@@ -58,9 +62,9 @@ namespace Common
 
             outpars.IsQuDiao = this.CheckReadV(lines[7], false) ? Convert.ToBoolean(lines[7]) : false;
 
-            // Checked as a non-negative integer even though it is stored as a float, so "1.5"
-            // reads back as 150.
-            outpars.BallSize = this.CheckReadV(lines[8], true) ? Convert.ToSingle(lines[8]) : 150;
+            // Stored as a float, so "1.5" reads back as 1.5. A value that is not a non-negative
+            // number gives 150.
+            outpars.BallSize = this.CheckReadV(lines[8], false) && float.TryParse(lines[8], out float fBallSize) && fBallSize >= 0 ? fBallSize : 150;
 
             return outpars;
         }
@@ -111,9 +115,9 @@ namespace Common
             var lines = File.ReadAllLines(path);
             if (lines == null || lines.Length <= 0)
                 return outpars;
+            lines = lines.Concat(Enumerable.Repeat("", 4 - Math.Min(4, lines.Length))).ToArray();
 
-
-            // Each line is trimmed. A blank line leaves that field at its default.
+            // Each line is trimmed. A blank or missing line leaves that field at its default.
             if (string.IsNullOrEmpty(lines[0].Trim()) == false)
             {
                 outpars.BtnB = lines[0].Trim();

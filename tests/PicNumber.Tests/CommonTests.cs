@@ -30,6 +30,13 @@ namespace PicNumber.Tests
             File.WriteAllLines(path, new[] { " B ", "Ctrl", "", "M" });
             var u = op.ReadOutUiPar(path);
             Assert.Equal(("B", "Ctrl", null, "M"), (u.BtnB, u.BtnCtrl, u.CbColour, u.BtnM));
+
+            // 行数不足（旧版本或未写完）：缺少的行取默认值
+            File.WriteAllLines(path, new[] { "4", "True" });
+            var p = op.ReadOption(path);
+            Assert.Equal((4, 1, false, 150f), (p.BiaoZhuKuangYouc, p.QueRenKuangYouc, p.IsOutJson, p.BallSize));
+            u = op.ReadOutUiPar(path);
+            Assert.Equal(("4", "True", null, null), (u.BtnB, u.BtnCtrl, u.CbColour, u.BtnM));
             File.Delete(path);
         }
 
