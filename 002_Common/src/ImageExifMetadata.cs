@@ -19,7 +19,7 @@ namespace Common
         /// </summary>
         /// <param name="img">图片</param>
         /// <param name="path">保存路径</param>
-        /// <param name="dotIndex">源文件名中 '.' 的位置（格式取自 path 自己的扩展名）</param>
+        /// <param name="dotIndex">path 中 '.' 的位置（格式取自 path 自己的扩展名）</param>
         /// <param name="extLength">扩展名长度</param>
         /// <param name="dpi">保存的 DPI</param>
         /// <param name="copyExif">是否带上图片的 EXIF 信息</param>

@@ -261,7 +261,12 @@ namespace PicNumber
                 {
                     continue;
                 }
-                fi.SetValue(s, fi.GetValue(this));
+                // A property with no control of its name takes the form's own field of that name.
+                System.Reflection.FieldInfo tFormField = typeof(frmMain).GetField(fi.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+                if (tFormField != null)
+                {
+                    fi.SetValue(s, tFormField.GetValue(this));
+                }
             }
 
             s.kaliBarBrightness = kaliBarBrightness.Value;
@@ -324,7 +329,8 @@ namespace PicNumber
             fbd.ValidateNames = true;
             fbd.CheckFileExists = true;
             fbd.CheckPathExists = true;
-            fbd.Filter = "图片文件(*.jpg,*.png,*.bmp,*jpeg)|*.jpg;*.png;*.bmp;*jpeg;";
+            // The preview takes .tif and .dib files (DetectAndPreview), so the dialog offers them too.
+            fbd.Filter = "图片文件(*.jpg,*.png,*.bmp,*jpeg,*.tif,*.dib)|*.jpg;*.png;*.bmp;*jpeg;*.tif;*.dib;";
             fbd.Multiselect = true;
             DialogResult Results = fbd.ShowDialog();
             if (Results == System.Windows.Forms.DialogResult.OK)
@@ -768,7 +774,7 @@ namespace PicNumber
                             Image srcProcessed = null;
                             if (tImgResult != null)
                             {
-                                int dotIndex = fileName.LastIndexOf('.');
+                                int dotIndex = outFilePath.LastIndexOf('.');
                                 Color col = (Color)ImageResize.ConvertHEXToRGB(imageResize.ColorStr);
                                 // With a transparent background on a non-PNG file, the processed
                                 // copy is built from the original bitmap instead of the crop.
@@ -826,8 +832,16 @@ namespace PicNumber
                                     {
                                         if (!dstImgProcessed.Size.Equals(result.Size))
                                         {
-                                            UpSrcImgToCutImgSize(result, dstImgProcessed.Size, imgResize.IsTransparent, tImgResult.ThumbRect1, ImgProcHelper.GetFitRect);
+                                            // Each replaced bitmap is released.
+                                            Bitmap tOldResult = result;
+                                            result = UpSrcImgToCutImgSize(result, dstImgProcessed.Size, imgResize.IsTransparent, tImgResult.ThumbRect1, ImgProcHelper.GetFitRect);
+                                            tOldResult.Dispose();
+                                            tOldResult = result;
                                             result = CreateLayoutImage(result, imgResize, out tResultSize);
+                                            if (tOldResult != result)
+                                            {
+                                                tOldResult.Dispose();
+                                            }
                                         }
                                         // The processed source copy goes to a second path built
                                         // from the source name with the same prefix and suffix.
@@ -843,7 +857,7 @@ namespace PicNumber
                                         }
                                         if (dstImgProcessed != null)
                                         {
-                                            ImageExifMetadata.Save(dstImgProcessed, path, dotIndex, savePath.Length - dotIndex, imgResize.Dpi, copyExif, tIsNewType ? myImageCodecInfo : null, myEncoderParameters);
+                                            ImageExifMetadata.Save(dstImgProcessed, path, path.LastIndexOf('.'), path.Length - path.LastIndexOf('.'), imgResize.Dpi, copyExif, tIsNewType ? myImageCodecInfo : null, myEncoderParameters);
                                             if (path.ToLowerInvariant().EndsWith(".png"))
                                             {
                                                 dstImgProcessed.Save(path, ImageFormat.Png);
@@ -953,7 +967,7 @@ namespace PicNumber
                 Bitmap tShowBmp = ImgProcHelper.FlipImg(result.CutBmp ?? result.CurBmp, false, false);
                 if (tShowBmp != null)
                 {
-                    pcbResult.Image = tShowBmp;
+                    SetPreviewImage(pcbResult, tShowBmp);
                 }
             }
             catch { }
@@ -1069,15 +1083,15 @@ namespace PicNumber
 
             if (rdoMode2WPerHHeight.Checked)
             {
-                // Here the box value is taken as centimetres with the fraction dropped. For
-                // example, 3 at 300 dpi gives 3 / 2.54 × 300 ≈ 354 px, and 3.5 is also read as 3.
-                FixWidth = (int)((int)(float)numCmH.Value / 2.54f * dpi);
-                FixHeight = (int)((int)(float)numCmW.Value / 2.54f * dpi);
+                // As in the batch, the box value is taken as millimetres with the fraction dropped.
+                // For example, 35 at 300 dpi gives 3.5 / 2.54 × 300 ≈ 413 px.
+                FixWidth = (int)((int)(float)numCmH.Value / 10f / 2.54f * dpi);
+                FixHeight = (int)((int)(float)numCmW.Value / 10f / 2.54f * dpi);
             }
             else
             {
-                FixWidth = (int)((int)(float)numCmW.Value / 2.54f * dpi);
-                FixHeight = (int)((int)(float)numCmH.Value / 2.54f * dpi);
+                FixWidth = (int)((int)(float)numCmW.Value / 10f / 2.54f * dpi);
+                FixHeight = (int)((int)(float)numCmH.Value / 10f / 2.54f * dpi);
             }
 
             GetImgResult tImgResult = detect.GetImgDetectResult(bmp, this.preSize, ckbIsCorrectionAngle.Checked);
@@ -1147,11 +1161,14 @@ namespace PicNumber
             {
                 return;
             }
-            // With no cached result, detection is repeated on the picture shown in pcbResult.
+            // With no cached result, detection is repeated on the selected source file, if any.
             // Otherwise the cached result is reused without detecting again.
             if (curCutResult == null || curCutResult.SrcImg == null)
             {
-                DetectAndPreview(pcbResult.Image as System.Drawing.Bitmap, new Size(pcbSrc.Width, pcbSrc.Height));
+                if (LvFileName.SelectedItems.Count > 0)
+                {
+                    DetectAndPreview(LvFileName.SelectedItems[0].Text, new Size(pcbSrc.Width, pcbSrc.Height));
+                }
             }
             else
             {
@@ -1408,7 +1425,7 @@ namespace PicNumber
             // This full-quality result is redrawn on every preview refresh, including every drag
             // step.
             RenderManualResult(false);
-            pcbSrc.Image = st;
+            SetPreviewImage(pcbSrc, st);
         }
 
         private void RenderManualResult(bool fast)
@@ -1440,7 +1457,7 @@ namespace PicNumber
 
                 graphics.DrawRectangle(Pens.Red, faceRect.X, faceRect.Y, faceRect.Width, faceRect.Height);
             }
-            pcbResult.Image = resultBmp;
+            SetPreviewImage(pcbResult, resultBmp);
         }
 
         private Size preSize;
