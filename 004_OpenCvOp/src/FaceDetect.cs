@@ -89,6 +89,13 @@ namespace OpenCvOp
             manualCacheMat?.Dispose();
             manualCacheMat = null;
             RepBgPic?.Dispose();
+            dnnNet?.Dispose();
+            headTopNet?.Dispose();
+            RepNet?.Dispose();
+            if (isInit)
+            {
+                faceMeshNet.Dispose();
+            }
         }
 
 
@@ -201,7 +208,11 @@ namespace OpenCvOp
             pubSrcMat?.Dispose();
             pubSrcMat = src;
             rstForm.orgSrc = src;
-            GetFaceRect(ref faceRect);
+            // 未发现人脸时不裁剪，返回的人脸框为空
+            if (GetFaceRect(ref faceRect) != "")
+            {
+                return rstForm;
+            }
             var smallMat = GetSmallRectImg(src: src, srcRect: faceRect, dstControSize: dstControSize, scal: out var SmallScal);
 
             // GetFaceDnn replaces pubSmallMat with the crop of the levelled image.
@@ -232,7 +243,11 @@ namespace OpenCvOp
             pubSrcMat?.Dispose();
             pubSrcMat = src;
             rstForm.orgSrc = src;
-            GetFaceRect(ref faceRect);
+            // 未发现人脸（或图片无法读取）时不裁剪，返回的人脸框为空
+            if (GetFaceRect(ref faceRect) != "")
+            {
+                return rstForm;
+            }
 
 
             var smallMat = GetSmallRectImg(src: src, srcRect: faceRect,
@@ -254,12 +269,13 @@ namespace OpenCvOp
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         string GetFaceRect(ref Rect rect)
         {
-            // Returns "" on success and a message when no face is found. In that case rect is an
-            // empty Rect and faceRectWithHead keeps its value from the previous call.
+            // Returns "" on success and a message when no face is found (an empty image has
+            // none). In that case rect is an empty Rect and faceRectWithHead is null.
             rect = new Rect();
+            faceRectWithHead = null;
 
 
-            var faceRects=faceMeshNet.DetectAndPredict(pubSrcMat);
+            var faceRects = pubSrcMat.Empty() ? new List<Rect>() : faceMeshNet.DetectAndPredict(pubSrcMat);
 
 
             if (faceRects.Count == 0)
@@ -390,9 +406,8 @@ namespace OpenCvOp
 
             if (xRadian > -0.0001f && xRadian < 0.0001f)
             {
-                // A near-zero angle is given magnitude 1, so level points return 1 or -1 instead
-                // of 0.
-                xRadian = -1;
+                // Level points give 0, which the one-degree tilt test does not pass.
+                xRadian = 0;
             }
 
             if (isUpRightWithXLine * xRadian < 0)
@@ -452,8 +467,9 @@ namespace OpenCvOp
                 throw new ArgumentNullException(nameof(bitmap));
             }
 
-            // 1. 获取Bitmap像素格式对应的OpenCV矩阵类型
+            // 1. 获取Bitmap像素格式对应的OpenCV矩阵类型（不支持的格式在锁定之前抛出）
             PixelFormat pixelFormat = bitmap.PixelFormat;
+            MatType matType = GetMatType(pixelFormat);
 
             // 2. 锁定Bitmap像素内存（仅在转换过程中锁定，转换后解锁，避免长期占用）
             var bmpData = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height),
@@ -464,7 +480,7 @@ namespace OpenCvOp
             Mat mat = Mat.FromPixelData(
                 bitmap.Height,
                 bitmap.Width,
-                GetMatType(pixelFormat), // 映射像素格式
+                matType,                 // 映射像素格式
                 bmpData.Scan0,           // Bitmap的像素内存地址
                 bmpData.Stride           // 行跨度（避免错位）
             );
@@ -1438,7 +1454,7 @@ namespace OpenCvOp
 
                 var gamal = (byte)(1 + adjPar.Whites / 3);
 
-                Cv2.Add(1.0 / gamal / 255 * rstMatmp, (gamal - 1) * rstMat, rstMatmp);
+                Cv2.Add(1.0 / gamal * rstMatmp, (gamal - 1) * rstMat, rstMatmp);
 
 
                 rstMat = rstMatmp;
@@ -1968,8 +1984,9 @@ namespace OpenCvOp
             const double t1 = 30.0;
             const double t2 = 12.0;
             int finalY = FindFirstConfirmedHeadTop(smoothScore, rowH, rowS, rowV, yStart, matPar.Height, gap, shiftK, t1, t2, brightnessOnly);
-            // The classic per-pixel scan is used only when no row was confirmed.
-            return finalY != 0 ? finalY : GetHeadTopByHsvClassic(matPar);
+            // The classic per-pixel scan is used only when no row was confirmed within the top
+            // fifth (yMax).
+            return finalY != 0 && finalY <= yMax ? finalY : GetHeadTopByHsvClassic(matPar);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -6,7 +6,7 @@ using OpenCvSharp.Dnn;
 namespace OpenCvOp
 {
     /// <summary>
-    /// Owns the network, which Dispose releases.
+    /// Owns the networks, which Dispose releases.
     /// </summary>
     public partial class MediaPipeFaceMeshDetector : IDisposable
     {
@@ -135,6 +135,7 @@ namespace OpenCvOp
         public void Dispose()
         {
             _net.Dispose();
+            faceNet?.Dispose();
         }
     }
 }
