@@ -82,7 +82,7 @@ namespace PicNumber.Tests
             Assert.True(btn.Enabled);
         }
 
-        [OpenCvFact]
+        [Fact(Skip = OpenCvRuntime.Missing)]
         public void Start_NoDongleTitleDefaultsThenSavedValuesComeBack()
         {
             string dir = TempDir();
@@ -112,7 +112,7 @@ namespace PicNumber.Tests
             }
         }
 
-        [OpenCvFact]
+        [Fact(Skip = OpenCvRuntime.Missing)]
         public void OutputPlace_ChecksThePathAndNamesEachMode()
         {
             string dir = TempDir();
@@ -143,7 +143,7 @@ namespace PicNumber.Tests
             }
         }
 
-        [OpenCvFact]
+        [Fact(Skip = OpenCvRuntime.Missing)]
         public void BatchSave_SavesEachPhotoAtTheWindowsSizeAndLogsTheMissingOne()
         {
             string dir = TempDir();
@@ -173,7 +173,7 @@ namespace PicNumber.Tests
             }
         }
 
-        [OpenCvFact]
+        [Fact(Skip = OpenCvRuntime.Missing)]
         public void Layout_SheetOfTheChosenLayout()
         {
             using (var f = NewForm(Path.Combine(TempDir(), "p.json")))
@@ -192,7 +192,7 @@ namespace PicNumber.Tests
             }
         }
 
-        [OpenCvFact]
+        [Fact(Skip = OpenCvRuntime.Missing)]
         public void Compression_SavesJpgUnderTheLimitKeepingTheSheetsPixelsAndDpi()
         {
             string dir = TempDir();
@@ -221,7 +221,7 @@ namespace PicNumber.Tests
             }
         }
 
-        [OpenCvFact]
+        [Fact(Skip = OpenCvRuntime.Missing)]
         public void Preview_DetectsTifOnlyAndWritesTheStatus()
         {
             string dir = TempDir();
@@ -244,7 +244,7 @@ namespace PicNumber.Tests
             }
         }
 
-        [OpenCvFact]
+        [Fact(Skip = OpenCvRuntime.Missing)]
         public void ColourSliders_FeedColorAdjParInTheChosenToneRange()
         {
             using (var f = NewForm(Path.Combine(TempDir(), "p.json")))

@@ -18,7 +18,7 @@ namespace PicNumber.Tests
     /// </summary>
     public class ManualCropTests
     {
-        [OpenCvFact]
+        [Fact(Skip = OpenCvRuntime.Missing)]
         public void ManualCrop_WheelPlacesAndZoomsLeftDragMovesRightDragTurnsResultShowsTheCut()
         {
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;

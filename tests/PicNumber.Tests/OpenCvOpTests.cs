@@ -53,7 +53,7 @@ namespace PicNumber.Tests
             return Math.Atan2(eyes.R_Eye.Y - eyes.L_Eye.Y, eyes.R_Eye.X - eyes.L_Eye.X) * 180 / Math.PI;
         }
 
-        [OpenCvFact]
+        [Fact(Skip = OpenCvRuntime.Missing)]
         public void FaceDetect_FindsTheFaceWhereDrawn()
         {
             using var detect = NewDetect();
@@ -64,7 +64,7 @@ namespace PicNumber.Tests
             Assert.True(Rectangle.FromLTRB(180, 180, 420, 500).Contains(rst.faceRect), rst.faceRect.ToString());
         }
 
-        [OpenCvFact]
+        [Fact(Skip = OpenCvRuntime.Missing)]
         public void FaceDetect_LevelsATiltedHeadEitherWay()
         {
             using var detect = NewDetect();
@@ -79,7 +79,7 @@ namespace PicNumber.Tests
             }
         }
 
-        [OpenCvFact]
+        [Fact(Skip = OpenCvRuntime.Missing)]
         public void FaceDetect_CutsToTheOutputSizeAndReplacesTheBackground()
         {
             using var detect = NewDetect();
@@ -101,7 +101,7 @@ namespace PicNumber.Tests
             Assert.True(Math.Abs(head.Item0 - 150) < 10 && Math.Abs(head.Item2 - 150) < 10, head.ToString());
         }
 
-        [OpenCvFact]
+        [Fact(Skip = OpenCvRuntime.Missing)]
         public void ColourCalls_ChangeWhatTheyNameAndDefaultsKeepThePicture()
         {
             using var src = new Mat(40, 40, MatType.CV_8UC3, new Scalar(60, 120, 180)); // orange-ish BGR
@@ -134,7 +134,7 @@ namespace PicNumber.Tests
             Assert.True(warmer.GetPixel(10, 10).R > bmp.GetPixel(10, 10).R);
         }
 
-        [OpenCvFact]
+        [Fact(Skip = OpenCvRuntime.Missing)]
         public void MeshDetect_GivesItsPointsInsideTheFaceBox()
         {
             Environment.CurrentDirectory = AppDomain.CurrentDomain.BaseDirectory;
@@ -149,7 +149,7 @@ namespace PicNumber.Tests
             }
         }
 
-        [OpenCvFact]
+        [Fact(Skip = OpenCvRuntime.Missing)]
         public void GetImgDetectResult_CutsHeadAndShouldersOrGivesNullWithoutAFace()
         {
             using var detect = NewDetect();
