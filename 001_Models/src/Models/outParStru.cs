@@ -11,94 +11,94 @@ namespace Models
     {
         /// <summary>
         /// Backing fields are hidden from the debugger so only the properties show. Each field
-        /// backs exactly one property, but the fields are not declared in property order (OutSpaceH
-        /// uses ba), so check the mapping before touching a field.
+        /// backs the property of its name (with "Value"), but the fields are not declared in
+        /// property order.
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private string ao = null;
+        private string outPathValue = null;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private string ap = null;
+        private string nameBeforeValue = null;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private string aq = null;
+        private string nameAfterValue = null;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int ar = 0;
+        private int outRdoIndexValue = 0;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int at = 0;
+        private int outCmbIndexValue = 0;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool au = false;
+        private bool IsCorrectionAngleValue = false;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool? av = null;
+        private bool? IsAutoCutValue = null;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool aw = false;
+        private bool isPerModeValue = false;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private ushort ax = 0;
+        private ushort CutModeValue = 0;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool ay = false;
-
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private float az = 0;
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private float ba = 0;
+        private bool RoateByHeadMidValue = false;
 
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool bb = false;
+        private float AddAngleValue = 0;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool bc = false;
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool bd = false;
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private ColorAdjPar be = null;
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool bf = false;
-
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private ReplacePar bg = null;
-
+        private float OutSpaceHValue = 0;
 
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private ushort bh = 0;
+        private bool IsShowHeadLineValue = false;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool IsComplementColorValue = false;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool IsMode2UseWideValue = false;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private ColorAdjPar AdjParValue = null;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private bool IsUseColorAdjValue = false;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private ReplacePar replaceParValue = null;
+
 
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private float bm = 0;
+        private ushort LayoutIdValue = 0;
+
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private float bi = 0;
+        private float OutSpaceWValue = 0;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private float bj = 0;
+        private float HeadHeightValue = 0;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int bk = 0;
+        private float SideDisValue = 0;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private int bl = 0;
+        private int MaxFileLenthValue = 0;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private bool bn = false;
+        private int CompressionIdValue = 0;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private byte bo = 0;
+        private bool IsUseRepBgValue = false;
+
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private byte HeadTopModeValue = 0;
 
         /// <summary>
-        /// These public fields are serialized along with the private ones and start at zero or
+        /// These public fields are serialized along with the private ones and start outCmbIndexValue zero or
         /// false; dpi is also 0 until set.
         /// </summary>
         public float HorizontalPercent = 0f;
@@ -114,39 +114,39 @@ namespace Models
         /// </summary>
         public string outPath
         {
-            get { return ao; }
-            set { ao = value; }
+            get { return outPathValue; }
+            set { outPathValue = value; }
         }
 
         public string nameBefore
         {
-            get { return ap; }
-            set { ap = value; }
+            get { return nameBeforeValue; }
+            set { nameBeforeValue = value; }
 
         }
 
         public string nameAfter
         {
-            get { return aq; }
-            set { aq = value; }
+            get { return nameAfterValue; }
+            set { nameAfterValue = value; }
         }
 
         public int outRdoIndex
         {
-            get { return ar; }
-            set { ar = value; }
+            get { return outRdoIndexValue; }
+            set { outRdoIndexValue = value; }
         }
 
         public int outCmbIndex
         {
-            get { return at; }
-            set { at = value; }
+            get { return outCmbIndexValue; }
+            set { outCmbIndexValue = value; }
         }
 
         public bool IsCorrectionAngle
         {
-            get { return au; }
-            set { au = value; }
+            get { return IsCorrectionAngleValue; }
+            set { IsCorrectionAngleValue = value; }
         }
 
         /// <summary>
@@ -155,49 +155,49 @@ namespace Models
         /// </summary>
         public bool? IsAutoCut
         {
-            get { return av; }
-            set { av = value; }
+            get { return IsAutoCutValue; }
+            set { IsAutoCutValue = value; }
         }
 
         public bool isPerMode
         {
-            get { return aw; }
-            set { aw = value; }
+            get { return isPerModeValue; }
+            set { isPerModeValue = value; }
         }
 
         public ushort CutMode
         {
-            get { return ax; }
-            set { ax = value; }
+            get { return CutModeValue; }
+            set { CutModeValue = value; }
         }
 
         public bool IsShowHeadLine
         {
-            get { return bb; }
-            set { bb = value; }
+            get { return IsShowHeadLineValue; }
+            set { IsShowHeadLineValue = value; }
         }
 
         public float HeadHeight
         {
-            get { return bi; }
-            set { bi = value; }
+            get { return HeadHeightValue; }
+            set { HeadHeightValue = value; }
         }
 
         public float SideDis
         {
-            get { return bj; }
-            set { bj = value; }
+            get { return SideDisValue; }
+            set { SideDisValue = value; }
         }
 
         public bool IsComplementColor
         {
-            get { return bc; }
-            set { bc = value; }
+            get { return IsComplementColorValue; }
+            set { IsComplementColorValue = value; }
         }
         public bool IsMode2UseWide
         {
-            get { return bd; }
-            set { bd = value; }
+            get { return IsMode2UseWideValue; }
+            set { IsMode2UseWideValue = value; }
         }
 
         /// <summary>
@@ -206,14 +206,14 @@ namespace Models
         /// </summary>
         public bool IsUseColorAdj
         {
-            get { return bf; }
-            set { bf = value; }
+            get { return IsUseColorAdjValue; }
+            set { IsUseColorAdjValue = value; }
         }
 
         public ColorAdjPar AdjPar
         {
-            get { return be; }
-            set { be = value; }
+            get { return AdjParValue; }
+            set { AdjParValue = value; }
         }
 
         /// <summary>
@@ -221,60 +221,60 @@ namespace Models
         /// </summary>
         public bool IsUseRepBg
         {
-            get { return bn; }
-            set { bn = value; }
+            get { return IsUseRepBgValue; }
+            set { IsUseRepBgValue = value; }
         }
 
         public ReplacePar replacePar
         {
-            get { return bg; }
-            set { bg = value; }
+            get { return replaceParValue; }
+            set { replaceParValue = value; }
         }
 
         public ushort LayoutId
         {
-            get { return bh; }
-            set { bh = value; }
+            get { return LayoutIdValue; }
+            set { LayoutIdValue = value; }
         }
         public float OutSpaceW
         {
-            get { return bm; }
-            set { bm = value; }
+            get { return OutSpaceWValue; }
+            set { OutSpaceWValue = value; }
         }
         public float OutSpaceH
         {
-            get { return ba; }
-            set { ba = value; }
+            get { return OutSpaceHValue; }
+            set { OutSpaceHValue = value; }
         }
         public int CompressionId
         {
-            get { return bl; }
-            set { bl = value; }
+            get { return CompressionIdValue; }
+            set { CompressionIdValue = value; }
         }
         public int MaxFileLenth
         {
-            get { return bk; }
-            set { bk = value; }
+            get { return MaxFileLenthValue; }
+            set { MaxFileLenthValue = value; }
         }
 
         public float AddAngle//添加角度
         {
-            get { return az; }
-            set { az = value; }
+            get { return AddAngleValue; }
+            set { AddAngleValue = value; }
         }
 
         public bool RoateByHeadMid
         {
-            get { return ay; }
+            get { return RoateByHeadMidValue; }
 
-            set { ay = value; }
+            set { RoateByHeadMidValue = value; }
         }
 
         public byte HeadTopMode
         {
-            get { return bo; }
+            get { return HeadTopModeValue; }
 
-            set { bo = value; }
+            set { HeadTopModeValue = value; }
         }
     }
 }
