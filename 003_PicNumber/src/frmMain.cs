@@ -123,7 +123,7 @@ namespace PicNumber
         /// <summary>
         /// When manualFrameW has not been set, curCutResult must be non-null.
         /// </summary>
-        private float ManualBoxW => (manualFrameW > 0f) ? manualFrameW : (float)Math.Max(1, curCutResult.Rect.W);
+        private float ManualBoxW => (manualFrameW > 0f) ? manualFrameW : Math.Max(1, curCutResult.Rect.W);
 
         private bool isFrmLoad = false;
         private Rectangle pubCurDetectRect = default(Rectangle);
@@ -563,11 +563,11 @@ namespace PicNumber
             {
                 return;
             }
-            Image image2 = box.Image;
+            Image tOldImage = box.Image;
             box.Image = image;
-            if (image2 != null && !ReferenceEquals(image2, image) && !IsSharedPreviewImage(image2))
+            if (tOldImage != null && !ReferenceEquals(tOldImage, image) && !IsSharedPreviewImage(tOldImage))
             {
-                image2.Dispose();
+                tOldImage.Dispose();
             }
         }
         #endregion
@@ -673,7 +673,7 @@ namespace PicNumber
             bool tIsCorrectionAngle = this.ckbIsCorrectionAngle.Checked;
             // Batch processing always corrects the angle, whatever ckbIsCorrectionAngle shows.
             tIsCorrectionAngle = true;
-            this.preSize = new Size((int)this.pcbSrc.Width, (int)this.pcbSrc.Height);
+            this.preSize = new Size(this.pcbSrc.Width, this.pcbSrc.Height);
             if (this.rdoMode2WPerHHeight.Checked)
             {
                 // The cm boxes are read here as millimetres: /10 gives cm, /2.54 gives inches, and
@@ -750,7 +750,7 @@ namespace PicNumber
                             ApplyBatchPreview(tImgResult);
                             this.Infor("单滚：第" + (LvFileName.Items.Count - itemIndex) + "项-" + fileName);
                             // The output dpi over the source dpi. For example, 300 / 72 ≈ 4.17.
-                            float tScaleFactor = (float)imgResize.Dpi / tImgResult.SrcImgDpi;
+                            float tScaleFactor = imgResize.Dpi / tImgResult.SrcImgDpi;
                             Bitmap result = this.CalcSizeByPx(tImgResult.SrcImg, tImgResult.Rect, GetFixWidthAndFixHegihtByScale(new Size((int)this.numWidth.Value, (int)this.numHeight.Value), tScaleFactor), imgResize, imgResize.IsAutoAdjV);
                             bool isRotate = imgResize.Rotate == 1;
                             if (isRotate)
@@ -775,7 +775,7 @@ namespace PicNumber
                             if (tImgResult != null)
                             {
                                 int dotIndex = outFilePath.LastIndexOf('.');
-                                Color col = (Color)ImageResize.ConvertHEXToRGB(imageResize.ColorStr);
+                                Color col = ImageResize.ConvertHEXToRGB(imageResize.ColorStr);
                                 // With a transparent background on a non-PNG file, the processed
                                 // copy is built from the original bitmap instead of the crop.
                                 if (imgResize.IsTransparent && !fileName.ToLowerInvariant().Contains(".png"))
@@ -787,14 +787,14 @@ namespace PicNumber
                                 }
                                 else
                                 {
-                                    srcProcessed = ImageColorAdjTest.Adj(result as Bitmap, colorAdj);//调色
+                                    srcProcessed = ImageColorAdjTest.Adj(result, colorAdj);//调色
                                     result = ImageColorAdjTest.Adj(result, colorAdj);//调色
                                 }
                                 result = this.ReplaceBackGround(result, tImgResult, imgResize); //换背景
                                 result = result.CutCenter(imgResize.Size1, tImgResult.Rect, FixWidth, FixHeight);
 
                                 //生成输出图片
-                                int tDpi = (int)imgResize.Dpi;
+                                int tDpi = imgResize.Dpi;
                                 Size tResultSize;
                                 Image tSaveImage = CreateLayoutImage(result, imgResize, out tResultSize);
                                 Image dstImgProcessed = null;
@@ -1085,13 +1085,13 @@ namespace PicNumber
             {
                 // As in the batch, the box value is taken as millimetres with the fraction dropped.
                 // For example, 35 at 300 dpi gives 3.5 / 2.54 × 300 ≈ 413 px.
-                FixWidth = (int)((int)(float)numCmH.Value / 10f / 2.54f * dpi);
-                FixHeight = (int)((int)(float)numCmW.Value / 10f / 2.54f * dpi);
+                FixWidth = (int)((int)numCmH.Value / 10f / 2.54f * dpi);
+                FixHeight = (int)((int)numCmW.Value / 10f / 2.54f * dpi);
             }
             else
             {
-                FixWidth = (int)((int)(float)numCmW.Value / 10f / 2.54f * dpi);
-                FixHeight = (int)((int)(float)numCmH.Value / 10f / 2.54f * dpi);
+                FixWidth = (int)((int)numCmW.Value / 10f / 2.54f * dpi);
+                FixHeight = (int)((int)numCmH.Value / 10f / 2.54f * dpi);
             }
 
             GetImgResult tImgResult = detect.GetImgDetectResult(bmp, this.preSize, ckbIsCorrectionAngle.Checked);
@@ -1108,7 +1108,7 @@ namespace PicNumber
             // CutOverFlow 2 means the head is too big to crop. 3 means detection was normal. Any
             // other value means the crop was auto-fitted.
             selectedItem.SubItems[1].Text = tImgResult.CutOverFlow == 2 ? "人头过大，请重新裁剪" : (tImgResult.CutOverFlow == 3 ? "人脸检测正常" : "人头过大，已自动适应裁剪,改好全身照批量处理会更好");
-            float tScaleFactor = (float)imageResize.Dpi / tImgResult.SrcImgDpi;
+            float tScaleFactor = imageResize.Dpi / tImgResult.SrcImgDpi;
             Size tResultSrcSize = GetFixWidthAndFixHegihtByScale(new Size((int)numWidth.Value, (int)numHeight.Value), tScaleFactor);
             Size tResultSize;
 
@@ -1123,7 +1123,7 @@ namespace PicNumber
                 isPreviewCutParamsChanged = false;
                 pcbResult.Image = showBmp;
 
-                Color col = (Color)(ImageResize.ConvertHEXToRGB(imageResize.ColorStr));
+                Color col = ImageResize.ConvertHEXToRGB(imageResize.ColorStr);
                 if (ckbTransparent.Checked == true)
                 {
                     processedImage = SetImgBg(tImgResult.SrcImg, result.Size, col, ImgProcHelper.GetFitRect);
@@ -1132,7 +1132,7 @@ namespace PicNumber
                 }
                 else
                 {
-                    processedImage = ImageColorAdjTest.Adj(result as Bitmap, colorAdj);//调色
+                    processedImage = ImageColorAdjTest.Adj(result, colorAdj);//调色
                     result = ImageColorAdjTest.Adj(result, colorAdj);//调色
                 }
 
@@ -1145,12 +1145,9 @@ namespace PicNumber
                 Infor("错误:执行裁剪时出错");
             }
 
-            if (true)
-            {
-                curCutResult = tImgResult;
-                swAutoCut.EnabledSwitch = (curCutResult != null);
-            }
-            // SetPreviewImage disposes the bitmap set at 984, unless it is shared.
+            curCutResult = tImgResult;
+            swAutoCut.EnabledSwitch = (curCutResult != null);
+            // SetPreviewImage disposes the bitmap set above (showBmp), unless it is shared.
             SetPreviewImage(this.pcbSrc, tImgResult == null ? null : tImgResult.GrayBmp_ThumbPic);
             SetPreviewImage(this.pcbResult, tImgResult == null ? null : tImgResult.GrayBmp_ThumbPicWithRec);
         }
@@ -1179,7 +1176,7 @@ namespace PicNumber
                 {
                     pcbResult.Image = showBmp;
 
-                    Color col = (Color)(ImageResize.ConvertHEXToRGB(imageResize.ColorStr));
+                    Color col = ImageResize.ConvertHEXToRGB(imageResize.ColorStr);
 
                     // The background is replaced on the full source before the crop size is worked
                     // out.
@@ -1253,14 +1250,14 @@ namespace PicNumber
 
         private float GetManualFrameMaxW()
         {
-            return (float)Math.Max(1, curCutResult.Rect.W);
+            return Math.Max(1, curCutResult.Rect.W);
         }
 
         private void UpdateManualFrameClamp()
         {
             // A frame of 0 or less resets to the maximum. Above the maximum it is clamped, and
             // otherwise it is kept at no less than 10.
-            if ((manualFrameW <= 0f))
+            if (manualFrameW <= 0f)
             {
                 manualFrameW = GetManualFrameMaxW();
                 return;
@@ -1295,15 +1292,15 @@ namespace PicNumber
         {
             // PointF.Empty is (0,0), and an empty centre means "not placed yet". A centre that
             // lands exactly on (0,0) is therefore treated as unplaced.
-            if ((manualSrc == null || manualCenter.IsEmpty))
+            if (manualSrc == null || manualCenter.IsEmpty)
             {
                 return false;
             }
 
             // This turns the point by -manualAngle into the frame's own axes, so the hit test
             // works on a rotated frame. The edges get a half-pixel allowance.
-            float cos = (float)Math.Cos((-(double)manualAngle * 3.1415926535897931 / 180d));
-            float sin = (float)Math.Sin((-(double)manualAngle * 3.1415926535897931 / 180d));
+            float cos = (float)Math.Cos(-manualAngle * Math.PI / 180d);
+            float sin = (float)Math.Sin(-manualAngle * Math.PI / 180d);
             float dx = pt.X - manualCenter.X;
             float dy = pt.Y - manualCenter.Y;
             float localX = dx * cos - dy * sin;
@@ -1319,7 +1316,7 @@ namespace PicNumber
         private double GetManualPolar(Point pt)
         {
             // Radians in (-π, π] around manualCenter, measured with screen Y pointing down.
-            return Math.Atan2((double)(pt.Y - manualCenter.Y), (double)(pt.X - manualCenter.X));
+            return Math.Atan2(pt.Y - manualCenter.Y, pt.X - manualCenter.X);
         }
 
         private void ApplyManualZoom(bool zoomImage, double factor)
@@ -1332,7 +1329,7 @@ namespace PicNumber
                 float frameW = manualFrameW;
                 float maxW = Math.Max(1, curCutResult.Rect.W);
 
-                if ((double)frameW >= maxW)
+                if (frameW >= maxW)
                 {
                     if (!zoomImage)
                     {
@@ -1341,36 +1338,36 @@ namespace PicNumber
                 }
                 else
                 {
-                    double newW = (double)frameW * factor;
-                    if (newW > (double)maxW)
+                    double newW = frameW * factor;
+                    if (newW > maxW)
                     {
-                        factor = (double)maxW / (double)frameW;
+                        factor = (double)maxW / frameW;
                         if (factor <= 1d)
                         {
                             return;
                         }
-                        newW = (double)maxW;
+                        newW = maxW;
                     }
                     manualFrameW = (float)newW;
                 }
             }
             else if (factor < 1d)
             {
-                float minSide = (manualFrameW * (float)factor);
+                float minSide = manualFrameW * (float)factor;
                 float minFrameW = Math.Min(preSize.Width, preSize.Height);
 
-                if ((float)minSide <= minFrameW)
+                if (minSide <= minFrameW)
                 {
                     if (!zoomImage)
                     {
                         return;
                     }
                     manualFrameW = minFrameW;
-                    factor = (double)minFrameW / (double)minSide;
+                    factor = (double)minFrameW / minSide;
                 }
                 else
                 {
-                    manualFrameW = (float)minSide;
+                    manualFrameW = minSide;
                 }
             }
             if (zoomImage)
@@ -1388,7 +1385,7 @@ namespace PicNumber
                         manualSmallFactor = 1f;
                     }
                 }
-                if ((manualSrc != null && curCutResult.PreviewRotateBmpSrcSize.Width > 0 && curCutResult.PreviewRotateBmpSrcSize.Height > 0))
+                if (manualSrc != null && curCutResult.PreviewRotateBmpSrcSize.Width > 0 && curCutResult.PreviewRotateBmpSrcSize.Height > 0)
                 {
                     curCutResult = SetPicForManual(new Size(curCutResult.PreviewRotateBmpSrcSize.Width, curCutResult.PreviewRotateBmpSrcSize.Height));
                     return;
@@ -1534,7 +1531,7 @@ namespace PicNumber
                     {
                         // manualAngle is kept in degrees, so the radian delta is converted.
                         // Dragging clockwise on screen (Y grows downward) makes the angle larger.
-                        manualAngle -= (float)(delta * 180d / 3.1415926535897931d);
+                        manualAngle -= (float)(delta * 180d / Math.PI);
                         manualLastPolar = polar;
                         curCutResult = SetPicForManual(manualSrc.Size);
                     }
@@ -1594,7 +1591,7 @@ namespace PicNumber
                 }
                 // One wheel notch (Delta 120) scales the frame by 1.2. A notch back scales it by
                 // 1/1.2 ≈ 0.833.
-                ApplyManualZoom(false, Math.Pow(1.2000000476837158d, e.Delta / 120.0));
+                ApplyManualZoom(false, Math.Pow(1.2f, e.Delta / 120.0));
                 RenderManualPreview();
                 // Restarting the timer on every notch puts off its tick until 300 ms after the
                 // last notch.
