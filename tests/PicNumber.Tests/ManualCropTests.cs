@@ -14,7 +14,7 @@ using static PicNumber.Tests.FrmMainTests;
 namespace PicNumber.Tests
 {
     /// <summary>
-    /// Job 10, the manual crop on the cut tab, through frmMain's own (private) handlers.
+    /// The manual crop on the cut tab, through frmMain's own (private) handlers.
     /// </summary>
     public class ManualCropTests
     {
