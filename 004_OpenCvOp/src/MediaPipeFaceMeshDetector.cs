@@ -13,9 +13,9 @@ namespace OpenCvOp
         private Net _net;
         private string[] _outNames;
 
-        public MediaPipeFaceMeshDetector(byte[] onnxModelPath)
+        public MediaPipeFaceMeshDetector(byte[] onnxModel)
         {
-            _net = CvDnn.ReadNetFromOnnx(onnxModelPath);
+            _net = CvDnn.ReadNetFromOnnx(onnxModel);
             _net.SetPreferableBackend(Backend.OPENCV);
             _net.SetPreferableTarget(Target.CPU);
             _outNames = _net.GetUnconnectedOutLayersNames().ToArray();
@@ -42,13 +42,10 @@ namespace OpenCvOp
 
         private bool RunMesh(Mat src, double cx, double cy, double side, double angle, out Point2f[] points)
         {
-            var side2 = side;
-
-
             // Scale is 256/side and the centre moves to the middle of the 256×256 frame. Its inverse,
             // built next, takes points from that frame back to source coordinates, and MapToImage
             // depends on it.
-            var m2x3 = Cv2.GetRotationMatrix2D(new Point2f((float)cx, (float)cy), angle, (256.0 / side2));
+            var m2x3 = Cv2.GetRotationMatrix2D(new Point2f((float)cx, (float)cy), angle, (256.0 / side));
             m2x3.Set(0, 2, m2x3.At<double>(0, 2) + 128 - cx);
             m2x3.Set(1, 2, m2x3.At<double>(1, 2) + 128 - cy);
             var inv = new Mat();
@@ -136,96 +133,6 @@ namespace OpenCvOp
         {
             _net.Dispose();
             faceNet?.Dispose();
-        }
-    }
-}
-
-namespace OpenCvOp.Properties
-{
-    /// <summary>
-    ///   A strongly-typed resource class, for looking up localized strings, etc.
-    /// </summary>
-    [global::System.CodeDom.Compiler.GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "18.0.0.0")]
-    [global::System.Diagnostics.DebuggerNonUserCode()]
-    internal class Resources
-    {
-        private static global::System.Resources.ResourceManager resourceMan;
-
-        private static global::System.Globalization.CultureInfo resourceCulture;
-
-        internal Resources()
-        {
-        }
-
-        /// <summary>
-        ///   Returns the cached ResourceManager instance used by this class.
-        /// </summary>
-        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Resources.ResourceManager ResourceManager
-        {
-            get
-            {
-                if (object.ReferenceEquals(resourceMan, null))
-                {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("OpenCvOp.Properties.Resources", typeof(Resources).Assembly);
-                    resourceMan = temp;
-                }
-                return resourceMan;
-            }
-        }
-
-        /// <summary>
-        ///   Overrides the current thread's CurrentUICulture property for all
-        ///   resource lookups using this strongly typed resource class.
-        /// </summary>
-        [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Advanced)]
-        internal static global::System.Globalization.CultureInfo Culture
-        {
-            get
-            {
-                return resourceCulture;
-            }
-            set
-            {
-                resourceCulture = value;
-            }
-        }
-
-        internal static byte[] face_landmarker_Nx3x256x256
-        {
-            get
-            {
-                // A missing resource yields null, not an exception.
-                object obj = ResourceManager.GetObject("face_landmarker_Nx3x256x256", resourceCulture);
-                return ((byte[])(obj));
-            }
-        }
-
-        internal static byte[] opencv_face_detector
-        {
-            get
-            {
-                object obj = ResourceManager.GetObject("opencv_face_detector", resourceCulture);
-                return ((byte[])(obj));
-            }
-        }
-
-        internal static byte[] opencv_face_detector_uint8
-        {
-            get
-            {
-                object obj = ResourceManager.GetObject("opencv_face_detector_uint8", resourceCulture);
-                return ((byte[])(obj));
-            }
-        }
-
-        internal static byte[] simple_modnet
-        {
-            get
-            {
-                object obj = ResourceManager.GetObject("simple_modnet", resourceCulture);
-                return ((byte[])(obj));
-            }
         }
     }
 }
