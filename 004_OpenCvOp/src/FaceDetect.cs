@@ -164,8 +164,6 @@ namespace OpenCvOp
             // treated as tall.
             scal = 1f;
             var srcMat = getMatByRect(src, srcRect);
-            var cutRate = (float)srcMat.Width / srcMat.Height;
-            var dstRate = (float)dstControSize.Width / dstControSize.Height;
             if (srcMat.Height < srcMat.Width)
             {
                 if (srcMat.Width > dstControSize.Width)
@@ -191,8 +189,7 @@ namespace OpenCvOp
                 pubSrcMat = src;
                 SetFaceCutRectRange(srcRect, src.Size(), dstControSize, scal);
 
-                var rst = srcMat.Resize(new OpenCvSharp.Size(), scal, scal, InterpolationFlags.Cubic);
-                return rst;
+                return srcMat.Resize(new OpenCvSharp.Size(), scal, scal, InterpolationFlags.Cubic);
             }
 
         }
@@ -372,27 +369,12 @@ namespace OpenCvOp
         public double GetXRadianByPd(PointD p1, PointD p2)
         {
 
-            PointD pdR;
-            if (p1.X < p2.X)
-            {
-                pdR = p1;
-            }
-            else
-            {
-                pdR = p2;
-            }
-
-
-            var point = p1;
-            var point2 = p2;
-
-
             double xRadian = 0.0;//用来储存最终的倾斜角度（以X轴正方向为边与两点连线的夹角）
 
             // Equal X gives an infinite slope and 90 degrees. Coinciding points give NaN, and NaN
             // fails the ≥ 1 test in GetFaceMeshRoateAngle.
             double mathKx =
-                 (point.Y - point2.Y) * 1.0 / (point.X - point2.X) * 1.0;
+                 (p1.Y - p2.Y) / (p1.X - p2.X);
             //两点连线的斜率
 
             double Radian = Math.Atan(Math.Abs(mathKx));
@@ -400,7 +382,7 @@ namespace OpenCvOp
             xRadian = (Radian * 180) / (Math.PI);//转换为角度
 
 
-            var isUpRightTolDown = (point.X - point2.X) * (point.Y - point2.Y) < 0;
+            var isUpRightTolDown = (p1.X - p2.X) * (p1.Y - p2.Y) < 0;
             var isUpRightWithXLine = isUpRightTolDown ? -1 : 1;
             //根据左侧点确定角度的正负
 
@@ -656,8 +638,6 @@ namespace OpenCvOp
             outPar.colorAdjPar.isCompositeAdj = false;
             outPar.colorAdjPar.kaliFixed = 0;
 
-            pubPs.kaliFixed = 0;
-
             Mat? dstMat = null;
 
             // Manual255 takes precedence, and either sign is added as a brightness offset.
@@ -811,10 +791,9 @@ namespace OpenCvOp
             int originalX = originalW * region.X / sourceW;
             int originalY = originalH * region.Y / sourceH;
 
-            var WndCutRect = cropRect;
             // The cut rect is moved by the region offset so it is relative to the region's
             // top-left; a cut at X 350 with region X 200 becomes 150.
-            var cutRect = new Rect((int)WndCutRect.X - originalX, (int)WndCutRect.Y - originalY, (int)WndCutRect.Width, (int)WndCutRect.Height - 5);
+            var cutRect = new Rect((int)cropRect.X - originalX, (int)cropRect.Y - originalY, (int)cropRect.Width, (int)cropRect.Height - 5);
             var srcForPost = srcMat;
             Mat? cleanupMat = null;
             bool rotated = false;
@@ -1599,18 +1578,15 @@ namespace OpenCvOp
             var width = hsvImage.Cols;
             var height = hsvImage.Rows;
 
-            int totalPixels = width * height;
             // 并行处理像素
-            Enumerable.Range(0, width).AsParallel().WithDegreeOfParallelism(4).WithMergeOptions(ParallelMergeOptions.AutoBuffered).ForAll(row =>
+            Enumerable.Range(0, width).AsParallel().WithDegreeOfParallelism(4).WithMergeOptions(ParallelMergeOptions.AutoBuffered).ForAll(col =>
                         {
-                            // The names are swapped: row runs over columns (x) and col over rows
-                            // (y). At takes (y, x), so every pixel is visited exactly once, and
-                            // each pixel is written by one task only.
-                            for (int col = 0; col < height; ++col)
+                            // Each task takes whole columns, so each pixel is written by one task only.
+                            for (int row = 0; row < height; ++row)
                             {
                                 // ===== 色调调整 =====
                                 // 获取当前色相（OpenCV存储为半角度，换算为0-360°）
-                                float currentHue = hsvChannels[0].At<byte>(col, row) * 2.0f;
+                                float currentHue = hsvChannels[0].At<byte>(row, col) * 2.0f;
 
                                 // 处理负色偏
                                 if (hueDelta < 0)
@@ -1626,17 +1602,17 @@ namespace OpenCvOp
                                 // 20, stored as 10.
                                 adjustedHue = adjustedHue % 360.0f;
 
-                                hsvChannels[0].At<byte>(col, row) = (byte)(adjustedHue / 2.0f);
+                                hsvChannels[0].At<byte>(row, col) = (byte)(adjustedHue / 2.0f);
 
                                 // ===== 饱和度调整 =====
                                 // 获取当前饱和度并缩放
-                                float currentSat = hsvChannels[1].At<byte>(col, row);
+                                float currentSat = hsvChannels[1].At<byte>(row, col);
                                 float adjustedSat = currentSat * (float)saturationScale;
                                 adjustedSat = (float)Clamp(adjustedSat, 0, 255);
 
                                 // Rounds up after clamping: 101 scaled by 1.25 is 126.25 and is
                                 // stored as 127.
-                                hsvChannels[1].At<byte>(col, row) = (byte)(Math.Ceiling(adjustedSat));
+                                hsvChannels[1].At<byte>(row, col) = (byte)(Math.Ceiling(adjustedSat));
                             }
                         });
 
@@ -1644,7 +1620,7 @@ namespace OpenCvOp
             // 合并修改后的通道并转换回BGR
             Cv2.Merge(hsvChannels, hsvImage);
 
-            var rstMat = BGR2HSV(hsvImage);
+            var rstMat = HSV2BGR(hsvImage);
 
             hsvImage.Dispose();
 
@@ -1668,7 +1644,7 @@ namespace OpenCvOp
             }
 
 
-            double dBaseWeight = Sigmoid01((double)o);
+            double dBaseWeight = Sigmoid01(o);
 
             double dEdgeProtect = (edgeWeight * 0.85) + 0.15;
 
@@ -1798,8 +1774,7 @@ namespace OpenCvOp
                 var scal1 = (float)cutMatSize.Width / outPar.srcShowPicControlRect.Width;
                 var scal2 = (float)cutMatSize.Height / outPar.srcShowPicControlRect.Height;
 
-                var tmpSrcRect = new Rect((int)(rect.X * scal1), (int)(rect.Y * scal2), (int)(rect.Width * scal1), (int)(rect.Height * scal2));
-                return tmpSrcRect;
+                return new Rect((int)(rect.X * scal1), (int)(rect.Y * scal2), (int)(rect.Width * scal1), (int)(rect.Height * scal2));
 
             }
 
@@ -1848,16 +1823,14 @@ namespace OpenCvOp
                             par.faceRect = faceRect;
                             par.headTopY = headY;
                             par.autoTypeIndex = outPar.autoTypInt;
-                            par.toPicPros = (float)outPar.smallYielPre / 100f;
+                            par.toPicPros = outPar.smallYielPre / 100f;
                             // downPre is a percentage with a floor of 0.12 unless isShortHead: 5
                             // gives 0.12 and 20 gives 0.2.
                             par.downPre = Math.Max((float)outPar.downPre / 100, outPar.isShortHead ? 0f : 0.12f);
                             par.OrgHeadPre = isClipHead || outPar.isShortHead ? 0 : 0.26f;
 
 
-                            var rstRect = NowPram == null ? mode0(par) : mode0(par);
-
-                            rect = rstRect;
+                            rect = mode0(par);
                             break;
                         }
 
@@ -1955,7 +1928,7 @@ namespace OpenCvOp
 
             // Window size 3 or 5: 600 rows give 3, 800 rows give 4, raised to 5, and anything
             // larger is capped at 5.
-            int medSize = (int)((matPar.Height * 0.005833333333333334) + 4.4999999999999999e-4);
+            int medSize = (int)((matPar.Height * 0.005833333333333334) + 0.00045);
             medSize = Math.Max(3, Math.Min(5, medSize));
             if ((medSize & 1) == 0)
             {
@@ -2102,7 +2075,7 @@ namespace OpenCvOp
         {
             const int gap = 5;
             const int shiftK = 3;
-            var searchDepth = (int)(matPar.Height / 5);
+            var searchDepth = matPar.Height / 5;
 
             for (int i = 5; i < searchDepth; i++)
             {

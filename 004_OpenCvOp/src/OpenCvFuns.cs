@@ -58,7 +58,7 @@ namespace OpenCvOp
         /// <summary>
         /// HSV 图像转回 BGR
         /// </summary>
-        public static Mat BGR2HSV(Mat hsv)
+        public static Mat HSV2BGR(Mat hsv)
         {
             var tDst = new Mat();
             Cv2.CvtColor(hsv, tDst, ColorConversionCodes.HSV2BGR);
